@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Elvetia.Beans;
+using Beans;
 using Utility;
 
 namespace Elvetia.Queue.Consumer

@@ -1,5 +1,5 @@
 using System;
-using Elvetia.Beans;
+using Beans;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Utility;

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.Collections.Generic;
-using Elvetia.Beans.Commons;
+using Beans.Commons;
 
 namespace Elvetia.Queue.Consumer
 {
