@@ -3,6 +3,7 @@
 set -e
 cd "$(dirname "$0")/.."
 bash scripts/install.sh
+bash scripts/db.sh --reset
 dotnet build Elvetia.sln -nologo -v q
 mkdir -p .work
 export MONO_IOMAP=all

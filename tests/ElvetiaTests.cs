@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Registro")]
     public class ElvetiaTests
     {
         [Fact]

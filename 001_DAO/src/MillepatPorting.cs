@@ -9,6 +9,7 @@ using Beans.Interface;
 using log4net;
 using Elvetia;
 using Elvetia.Sylenor.Contract;
+using Utils = Elvetia.Sylenor.Contract.Utils;
 using MilleBridge;
 using MilleBridge.DBModel;
 using DAO.Sylenor;

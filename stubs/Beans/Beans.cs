@@ -27,23 +27,39 @@ namespace Beans
     }
 
     /// <summary>
-    /// A user of the medical-record database.
-    /// </summary>
-    public class User
-    {
-    }
-
-    /// <summary>
-    /// A patient of the medical-record database.
-    /// </summary>
-    public class Paziente
-    {
-    }
-
-    /// <summary>
     /// A patient of the 59-bis list sent by I59BisSenderLiguria.
     /// </summary>
     public class Assistito59Bis
     {
+    }
+
+    /// <summary>
+    /// Conversions shared by the beans.
+    /// </summary>
+    public static class Utils
+    {
+        /// <summary>
+        /// The "stampabile" flag of a prescribed test as an Associabilita: "S", "1" or "true" give
+        /// Associabile, "N", "0" or "false" give NonAssociabile (any case); null, empty or anything
+        /// else gives NonDefinita.
+        /// </summary>
+        public static Associabilita ConvertAssociabilita(string stampabile)
+        {
+            if (string.IsNullOrEmpty(stampabile))
+                return Associabilita.NonDefinita;
+            switch (stampabile.Trim().ToUpperInvariant())
+            {
+                case "S":
+                case "1":
+                case "TRUE":
+                    return Associabilita.Associabile;
+                case "N":
+                case "0":
+                case "FALSE":
+                    return Associabilita.NonAssociabile;
+                default:
+                    return Associabilita.NonDefinita;
+            }
+        }
     }
 }
