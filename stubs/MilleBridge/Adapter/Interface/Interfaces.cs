@@ -48,17 +48,17 @@ namespace MilleBridge.Adapter.Interface
 
     public interface IProblemaPrescrAdapter<T>
     {
-        List<T> GetProblemiByPatient(bool soloCronici, string idPaziente, string idProblema, bool soloEvidenze, bool soloAttivi, bool conIcd9, bool ordinaPerData);
+        List<T> GetProblemiByPatient(bool soloCronici, string idPaziente, string idProblema, bool soloEvidenze, bool soloAttivi, bool soloConIcd9, bool ordinaPerData);
     }
 
     public interface IProblemaAdapter<T>
     {
-        List<T> GetProblemByName(string filtro, bool soloIcd9, bool esclusiDisattivi);
+        List<T> GetProblemByName(string filtro, bool soloConIcd9, bool esclusiDisattivi);
     }
 
     public interface IAccertamentoPrescrAdapter<T>
     {
-        List<T> GetAccertamenti(string idPaziente, DateTime? dallaData, DateTime? filtroData, List<string> codici, bool escludiFigli, bool soloStampabili, bool soloConRisultato);
+        List<T> GetAccertamenti(string idPaziente, DateTime? dallaData, DateTime? dalGiorno, List<string> codici, bool escludiFigli, bool soloStampabili, bool soloConRisultato);
         DateTime? GetDataRichiesta(T accertamento);
         DateTime? GetDataEsecuzione(T accertamento);
         string GetOrigineSpesaIndotto(string origineSpesa);
@@ -66,12 +66,12 @@ namespace MilleBridge.Adapter.Interface
 
     public interface IAllergiaAdapter<T>
     {
-        List<T> GetAllergieByPatient(string idPaziente, string idAllergia, bool soloEvidenze, bool conCodice);
+        List<T> GetAllergieByPatient(string idPaziente, string idAllergia, bool soloRilevanti, bool soloCodificate);
     }
 
     public interface IIntolleranzaAdapter<T>
     {
-        List<T> GetIntolleranzeByPatient(string idPaziente, string idIntolleranza, bool soloEvidenze, bool conCodice);
+        List<T> GetIntolleranzeByPatient(string idPaziente, string idIntolleranza, bool soloRilevanti, bool soloCodificate);
     }
 
     public interface IEsenzioniPrescrAdapter<T>
@@ -92,19 +92,19 @@ namespace MilleBridge.Adapter.Interface
     public interface IPpipPrescrAdapter<T>
     {
         T GetPpipByID(IIdMw idPaziente, string idPrestazione);
-        void Insert(List<T> prestazioni, bool aggiorna);
+        void Insert(List<T> prestazioni, bool soloNuove);
         List<T> GetPpip(string idPaziente, string idTitolare, string idEsecutore, DateTime dataDa, DateTime dataA, List<string> codiciPip, string tipoPip);
     }
 
     public interface IVaccinoAdapter<T>
     {
-        List<T> GetVaccinoByPatient(string idPaziente, string idVaccino, TipoEstrazioneVaccino tipo);
+        List<T> GetVaccinoByPatient(string idPaziente, string idVaccinazione, TipoEstrazioneVaccino tipo);
         string GetAtc(T vaccino);
     }
 
     public interface IDescrizioniAdapter<T>
     {
-        List<T> GetDescrizioniByPatient(string idPaziente, string idDescrizione, string codiceProblema);
+        List<T> GetDescrizioniByPatient(string idPaziente, string idDescrizione, string idProblema);
     }
 
     public interface IVisitaAdapter<T>
