@@ -6,6 +6,7 @@ set -e
 cd "$(dirname "$0")/.."
 bash scripts/db.sh
 dotnet build Elvetia.sln -nologo -v q >/dev/null
+bash scripts/sistemats.sh
 export MONO_IOMAP=all
 if [ -z "$DISPLAY" ]; then
     exec xvfb-run -a -s "-screen 0 1280x1024x24" mono bin/InvioSpeseSanitarie/InvioSpeseSanitarie.exe "$@"

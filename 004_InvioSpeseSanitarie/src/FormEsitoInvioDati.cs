@@ -121,7 +121,7 @@ namespace InvioSpeseSanitarie
 
             File.WriteAllBytes(fileName, pdfBytes);
 
-            Process.Start(fileName);
+            NativeMethods.Apri(fileName);
         }
 
         private void GetDettaglioProtocollo(string protocollo)
@@ -165,7 +165,7 @@ namespace InvioSpeseSanitarie
                             StreamUtils.Copy(zipStream, streamWriter, buffer);
                         }
 
-                        Process.Start(fullZipToPath);
+                        NativeMethods.Apri(fullZipToPath);
                     }
                 }
             }

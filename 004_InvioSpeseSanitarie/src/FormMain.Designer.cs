@@ -310,6 +310,7 @@ namespace InvioSpeseSanitarie {
             this.dgDati.Location = new System.Drawing.Point(5, 19);
             this.dgDati.Name = "dgDati";
             this.dgDati.RowHeadersVisible = false;
+            this.dgDati.RowTemplate.Height = 24;
             this.dgDati.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dgDati.ShowEditingIcon = false;
             this.dgDati.Size = new System.Drawing.Size(492, 264);
@@ -474,7 +475,7 @@ namespace InvioSpeseSanitarie {
             this.cbBollo.AutoSize = true;
             this.cbBollo.CausesValidation = false;
             this.cbBollo.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbBollo.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.recordFatturaBindingSource, "Bollo", true));
+            this.cbBollo.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.recordFatturaBindingSource, "Bollo", true));
             this.cbBollo.Location = new System.Drawing.Point(293, 124);
             this.cbBollo.Name = "cbBollo";
             this.cbBollo.Size = new System.Drawing.Size(49, 17);
@@ -514,7 +515,7 @@ namespace InvioSpeseSanitarie {
             this.cbConsenso730.AutoSize = true;
             this.cbConsenso730.CausesValidation = false;
             this.cbConsenso730.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbConsenso730.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.recordFatturaBindingSource, "Consenso730", true));
+            this.cbConsenso730.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.recordFatturaBindingSource, "Consenso730", true));
             this.cbConsenso730.Location = new System.Drawing.Point(42, 68);
             this.cbConsenso730.Name = "cbConsenso730";
             this.cbConsenso730.Size = new System.Drawing.Size(94, 17);
@@ -528,7 +529,7 @@ namespace InvioSpeseSanitarie {
             this.cbPagamentoTracciato.AutoSize = true;
             this.cbPagamentoTracciato.CausesValidation = false;
             this.cbPagamentoTracciato.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbPagamentoTracciato.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.recordFatturaBindingSource, "PagamentoTracciato", true));
+            this.cbPagamentoTracciato.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.recordFatturaBindingSource, "PagamentoTracciato", true));
             this.cbPagamentoTracciato.Location = new System.Drawing.Point(464, 96);
             this.cbPagamentoTracciato.Name = "cbPagamentoTracciato";
             this.cbPagamentoTracciato.Size = new System.Drawing.Size(128, 17);
@@ -590,7 +591,7 @@ namespace InvioSpeseSanitarie {
             // 
             this.dpRimborso.CausesValidation = false;
             this.dpRimborso.CustomFormat = "dd/MM/yyyy";
-            this.dpRimborso.DataBindings.Add(new System.Windows.Forms.Binding("Value", this.recordFatturaBindingSource, "DataEmissioneRimborso", true));
+            this.dpRimborso.DataBindings.Add(new System.Windows.Forms.Binding("Value", this.recordFatturaBindingSource, "DataEmissioneRimborso", true, System.Windows.Forms.DataSourceUpdateMode.OnValidation, System.DateTime.Today));
             this.dpRimborso.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.dpRimborso.Location = new System.Drawing.Point(96, 149);
             this.dpRimborso.Name = "dpRimborso";

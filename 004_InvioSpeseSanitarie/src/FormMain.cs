@@ -335,6 +335,8 @@ namespace InvioSpeseSanitarie {
             // new one.
             this.insert = true;
             this.recordFatturaBindingSource.AddNew();
+            // Mono's AddNew leaves the position where it was: the new row, the last, becomes current.
+            this.recordFatturaBindingSource.Position = this.recordFatturaBindingSource.Count - 1;
             this.AbilitaPulsanti(this.insert);
             this.gbDetail.Enabled = true;
         }
@@ -343,6 +345,8 @@ namespace InvioSpeseSanitarie {
             this.stoAnnullando = true;
             this.recordFatturaBindingSource.CancelEdit();
             if (this.insert) {
+                // The new row is the last one: Mono's CancelEdit may keep it; elsewhere it is gone and this does nothing.
+                ((ICancelAddNew)this.recordFatturaBindingSource).CancelNew(this.recordFatturaBindingSource.Count - 1);
                 this.insert = false;
             }
             this.gbDetail.Enabled = (this.recordFatturaBindingSource.Current != null);
@@ -429,6 +433,16 @@ namespace InvioSpeseSanitarie {
             // Throws with all problems joined by newlines. EndEdit is reached only when the row
             // passes.
             this.CheckDatiRiga(importo, numDocumento, cfCittadino, dataEmissione, dataPagamento, operazione, numDocumentoRimborso, dataEmissioneRimborso, consenso730);
+            // Under Mono the bindings don't push on validation, nor does the grid hear of a row's changes: the
+            // visible fields are written to the row here, and the row is shown again.
+            foreach (Control campo in this.gbDetail.Controls) {
+                if (campo.Visible) {
+                    foreach (Binding binding in campo.DataBindings) {
+                        binding.WriteValue();
+                    }
+                }
+            }
+            this.recordFatturaBindingSource.ResetCurrentItem();
             this.recordFatturaBindingSource.EndEdit();
             if (insert) {
                 this.insert = false;
@@ -857,7 +871,7 @@ namespace InvioSpeseSanitarie {
                     });
 
                     if (recordSimile.Count != 0) {
-                        recordFattureSimili.AddRange(recordSimile);
+                        recordFattureSimili.Add(datoNew);
                     }
 
                     continue;
@@ -1004,11 +1018,11 @@ namespace InvioSpeseSanitarie {
         }
 
         private void btnHelp_Click(object sender, EventArgs e) {
-            System.Diagnostics.Process.Start(HELP_PAGE);
+            NativeMethods.Apri(HELP_PAGE);
         }
 
         private void BtnExcel_Click(object sender, EventArgs e) {
-            System.Diagnostics.Process.Start(HELP_PAGE);
+            NativeMethods.Apri(HELP_PAGE);
         }
 
         private void dgDati_Resize(object sender, EventArgs e) {
@@ -1210,6 +1224,7 @@ namespace InvioSpeseSanitarie {
 
         private void btnLocalStory_Click(object sender, EventArgs e) {
             FormStorico frmEsito = new FormStorico(this.sylenor, ((Beans.IPdsUser)sylenor.User).CodiceFiscale);
+            frmEsito.OnRecordDaCancellare += storico_OnRecordDaCancellare;
             frmEsito.ShowDialog();
         }
 

@@ -15,12 +15,14 @@ namespace InvioSpeseSanitarie
 		private ISylenor sylenor;
 		private String codiceFiscale;
 		private static ILog logger = LogManager.GetLogger(typeof(FormStorico));
+		public event EventHandler<RecordFatturaEventArgs> OnRecordDaCancellare;
 
 		private void RidimensionaColonne()
 		{
-			// Two columns get a fixed 148 and the other widths are 16 units, e.g. (860 - 300) / 16
-			// = 35 per unit. The indexes follow the order in which the columns are added.
-			var w = (this.dgStoria.Size.Width - 150 - 150) / 16;
+			// Two columns get a fixed 148, P.T. 40 and the cancel button 30; the other widths are 16
+			// units, e.g. (1260 - 390) / 16 = 54 per unit, and never less than their minimum widths.
+			// The indexes follow the order in which the columns are added.
+			var w = (this.dgStoria.Size.Width - 150 - 150 - 40 - 30 - 20) / 16;
 
 			this.dgStoria.Columns[0].Width = w*2;
 			this.dgStoria.Columns[1].Width = w*2;
@@ -51,11 +53,21 @@ namespace InvioSpeseSanitarie
 
 		private void dgStoria_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
+			// The last column cancels a sent row, except a cancellation, after asking.
+			if (e.ColumnIndex != 12 || e.RowIndex < 0 || OnRecordDaCancellare == null)
+				return;
+			var recordFattura = (RecordFattura)this.dgStoria.Rows[e.RowIndex].DataBoundItem;
+			if (recordFattura.Operazione != "C" && MessageBox.Show("Vuoi aggiungere alla lista da inviare la cancellazione di questo documento?", "Cancella invio", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+				OnRecordDaCancellare(this, new RecordFatturaEventArgs(recordFattura));
 		}
 
 		private void dgStoria_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
 		{
-			
+			// A cancellation can't be cancelled: its row shows no button.
+			if (e.ColumnIndex != 12 || e.RowIndex < 0 || ((RecordFattura)this.dgStoria.Rows[e.RowIndex].DataBoundItem).Operazione != "C")
+				return;
+			e.Paint(e.CellBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border);
+			e.Handled = true;
 		}
 
 		private void dgStoria_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
@@ -97,8 +109,8 @@ namespace InvioSpeseSanitarie
 			finally
 			{
 				Cursor.Current = currentCursor;
-				// Salva is enabled again even after a failed search.
-				this.btnSalva.Enabled = true;
+				// Salva is enabled once a search has bound a list, even an empty one.
+				this.btnSalva.Enabled = this.recordFatturaBindingSource.DataSource is List<RecordFattura>;
 				this.btnSearch.Enabled = true;
 			}
 		}
@@ -220,7 +232,7 @@ namespace InvioSpeseSanitarie
 					throw new Exception("Formato sconosciuto");
 
 				File.WriteAllBytes(fileName, bytes);
-				System.Diagnostics.Process.Start(fileName);
+				NativeMethods.Apri(fileName);
 			}
 			catch (Exception exc)
 			{
@@ -272,6 +284,7 @@ namespace InvioSpeseSanitarie
 			this.dataEmissioneRimborsoDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
 			this.Protocollo = new DataGridViewTextBoxColumn();
 			this.Invio = new DataGridViewTextBoxColumn();
+			this.Cancella = new DataGridViewButtonColumn();
 			((ISupportInitialize)(this.dgStoria)).BeginInit();
 			((ISupportInitialize)(this.recordFatturaBindingSource)).BeginInit();
 			this.SuspendLayout();
@@ -295,7 +308,8 @@ namespace InvioSpeseSanitarie
 				this.numDocumentoRimborsoDataGridViewTextBoxColumn,
 				this.dataEmissioneRimborsoDataGridViewTextBoxColumn,
 				this.Protocollo,
-				this.Invio});
+				this.Invio,
+				this.Cancella});
 			this.dgStoria.DataSource = this.recordFatturaBindingSource;
 			this.dgStoria.EditMode = DataGridViewEditMode.EditProgrammatically;
 			this.dgStoria.Location = new Point(12, 55);
@@ -489,6 +503,17 @@ namespace InvioSpeseSanitarie
 			this.Invio.ReadOnly = true;
 			this.Invio.Width = 70;
 			// 
+			// Cancella
+			// 
+			this.Cancella.HeaderText = "";
+			this.Cancella.MinimumWidth = 30;
+			this.Cancella.Name = "Cancella";
+			this.Cancella.ReadOnly = true;
+			this.Cancella.Text = "X";
+			this.Cancella.ToolTipText = "Cancella l'invio";
+			this.Cancella.UseColumnTextForButtonValue = true;
+			this.Cancella.Width = 30;
+			// 
 			// FormStorico
 			// 
 			this.AutoScaleDimensions = new SizeF(6F, 13F);
@@ -508,6 +533,7 @@ namespace InvioSpeseSanitarie
 			this.Name = "FormStorico";
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "Archivio Invii";
+			this.Load += new EventHandler(this.FormStorico_Load);
 			this.Shown += new EventHandler(this.FormStorico_Shown);
 			((ISupportInitialize)(this.dgStoria)).EndInit();
 			((ISupportInitialize)(this.recordFatturaBindingSource)).EndInit();
@@ -536,5 +562,6 @@ namespace InvioSpeseSanitarie
 		private DataGridViewTextBoxColumn dataEmissioneRimborsoDataGridViewTextBoxColumn;
 		private DataGridViewTextBoxColumn Protocollo;
 		private DataGridViewTextBoxColumn Invio;
+		private DataGridViewButtonColumn Cancella;
 	}
 }

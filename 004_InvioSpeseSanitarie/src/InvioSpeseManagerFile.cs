@@ -45,7 +45,7 @@ namespace InvioSpeseSanitarie
         public static List<Dati.RecordFattura> ImportFileCsv(string[] lines, bool intestazione)
         {
             string errori;
-            List<Dati.RecordFattura> dati = Leggi(Righe(lines, intestazione), out errori);
+            List<Dati.RecordFattura> dati = Leggi(Righe(lines, intestazione), intestazione ? 2 : 1, out errori);
             if (!string.IsNullOrEmpty(errori))
                 throw new Exception("Il file contiene righe non valide:\n" + errori);
             return dati;
@@ -56,7 +56,7 @@ namespace InvioSpeseSanitarie
         /// </summary>
         public static List<Dati.RecordFattura> ImportFileCsvSilent(string[] lines, out string errori)
         {
-            return Leggi(Righe(lines, false), out errori);
+            return Leggi(Righe(lines, false), 1, out errori);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace InvioSpeseSanitarie
                 }
             }
             string errori;
-            List<Dati.RecordFattura> dati = Leggi(righe, out errori);
+            List<Dati.RecordFattura> dati = Leggi(righe, 2, out errori);
             if (!string.IsNullOrEmpty(errori))
                 throw new Exception("Il file contiene righe non valide:\n" + errori);
             return dati;
@@ -99,10 +99,10 @@ namespace InvioSpeseSanitarie
         }
 
         /// <summary>
-        /// The rows that can be read; errori gets one line per other row ("Riga N: ..."), null when none.
-        /// Empty rows are left out.
+        /// The rows that can be read; errori gets one line per other row ("Riga N: ...", N counted in the file
+        /// from primaRiga for the first row), null when none. Empty rows are left out.
         /// </summary>
-        private static List<Dati.RecordFattura> Leggi(List<string[]> righe, out string errori)
+        private static List<Dati.RecordFattura> Leggi(List<string[]> righe, int primaRiga, out string errori)
         {
             List<Dati.RecordFattura> dati = new List<Dati.RecordFattura>();
             StringBuilder sb = new StringBuilder();
@@ -116,7 +116,7 @@ namespace InvioSpeseSanitarie
                 }
                 catch (FormatException ex)
                 {
-                    sb.AppendFormat("Riga {0}: {1}\n", i + 1, ex.Message);
+                    sb.AppendFormat("Riga {0}: {1}\n", i + primaRiga, ex.Message);
                 }
             }
             errori = sb.Length == 0 ? null : sb.ToString();
@@ -160,7 +160,7 @@ namespace InvioSpeseSanitarie
         {
             string codice = Obbligatorio(valore, nome).ToUpperInvariant();
             if (Array.IndexOf(ammessi, codice) < 0)
-                throw new FormatException(nome + " non valido: " + valore);
+                throw new FormatException(nome + ": valore non ammesso " + valore);
             return codice;
         }
 
@@ -168,7 +168,7 @@ namespace InvioSpeseSanitarie
         {
             DateTime data;
             if (!DateTime.TryParseExact(Obbligatorio(valore, nome), FORMATO_DATA, CultureInfo.InvariantCulture, DateTimeStyles.None, out data))
-                throw new FormatException(nome + " non valida: " + valore);
+                throw new FormatException(nome + ": data non valida " + valore);
             return data;
         }
 
@@ -178,7 +178,7 @@ namespace InvioSpeseSanitarie
             decimal importo;
             CultureInfo cultura = testo.Contains(",") ? new CultureInfo("it-IT") : CultureInfo.InvariantCulture;
             if (!decimal.TryParse(testo, NumberStyles.Number, cultura, out importo))
-                throw new FormatException("importo non valido: " + valore);
+                throw new FormatException("importo: numero non valido " + valore);
             return importo;
         }
 

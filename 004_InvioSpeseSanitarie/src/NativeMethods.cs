@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -7,7 +8,7 @@ namespace InvioSpeseSanitarie
 {
     /// <summary>
     /// The window message that brings the running program to the front, and how it is posted: through
-    /// user32 on Windows, through the Windows Forms message queue of Mono elsewhere.
+    /// user32 on Windows, through the Windows Forms message queue of Mono elsewhere; and how a page opens.
     /// </summary>
     internal static class NativeMethods
     {
@@ -32,6 +33,18 @@ namespace InvioSpeseSanitarie
                 BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null,
                 new Type[] { typeof(IntPtr), tipoMsg, typeof(IntPtr), typeof(IntPtr) }, null);
             post.Invoke(null, new object[] { hWnd, Enum.ToObject(tipoMsg, msg), IntPtr.Zero, IntPtr.Zero });
+        }
+
+        /// <summary>
+        /// Opens a page or a file with the program the desktop assigns to it; Mono's shell execution finds
+        /// none for a web address, so there the desktop's opener (xdg-open) is started directly.
+        /// </summary>
+        public static void Apri(string indirizzo)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                Process.Start(indirizzo);
+            else
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + indirizzo + "\"") { UseShellExecute = false });
         }
     }
 }

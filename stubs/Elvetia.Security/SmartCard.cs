@@ -1,10 +1,11 @@
 // Plain stand-in for the smart-card (CNS) reader library (the device is not rebuilt): one simulated
-// reader, whose card is inserted while the files Carta/CNS.cer (the certificate) and Carta/CNS.pfx (its
-// private key, opened with the card's PIN) stand beside the program.
+// reader, whose card is inserted while the files Carta/CNS.pfx (the certificate with its private key) and
+// Carta/CNS.pin (the SHA-256 of the card's PIN, 12345678) stand beside the program.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Text;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -30,7 +31,7 @@ namespace Elvetia.Security.SmartcardLibrary
 
         public bool isAnySmartCardInserted()
         {
-            return File.Exists(Carta(".cer")) && File.Exists(Carta(".pfx"));
+            return File.Exists(Carta(".pfx")) && File.Exists(Carta(".pin"));
         }
     }
 }
@@ -44,30 +45,27 @@ namespace Elvetia.Security
         /// </summary>
         public static X509Certificate2 GetCertificateWithGui()
         {
-            string cer = SmartcardLibrary.SmartcardManager.Carta(".cer");
-            return File.Exists(cer) ? new X509Certificate2(cer) : null;
+            string pfx = SmartcardLibrary.SmartcardManager.Carta(".pfx");
+            return File.Exists(pfx) ? new X509Certificate2(pfx, "") : null;
         }
     }
 
     public static class X509Certificate2Extension
     {
         /// <summary>
-        /// Unlocks the card's private key with the PIN and joins it to the certificate; a wrong PIN throws.
+        /// Unlocks the card's private key with the PIN; a wrong PIN throws.
         /// </summary>
         public static void SetPinForPrivateKey(X509Certificate2 certificate, string pin)
         {
-            X509Certificate2 conChiave;
-            try
+            string atteso = File.ReadAllText(SmartcardLibrary.SmartcardManager.Carta(".pin")).Trim();
+            using (SHA256 sha = SHA256.Create())
             {
-                conChiave = new X509Certificate2(SmartcardLibrary.SmartcardManager.Carta(".pfx"), pin, X509KeyStorageFlags.Exportable);
+                string dato = BitConverter.ToString(sha.ComputeHash(Encoding.UTF8.GetBytes(pin ?? ""))).Replace("-", "");
+                if (!string.Equals(dato, atteso, StringComparison.OrdinalIgnoreCase))
+                    throw new CryptographicException("PIN della CNS errato");
             }
-            catch (CryptographicException)
-            {
-                throw new CryptographicException("PIN della CNS errato");
-            }
-            if (conChiave.Thumbprint != certificate.Thumbprint)
+            if (!certificate.HasPrivateKey)
                 throw new CryptographicException("Il certificato non appartiene alla CNS inserita");
-            certificate.PrivateKey = conChiave.PrivateKey;
         }
     }
 

@@ -1,18 +1,54 @@
-// PENDING (issue 5): the generated client of the error-details service.
+// Client of the Sistema TS error-details service, in the form of a generated web-reference proxy; only the
+// members the program calls. Username and Password are sent as HTTP basic authentication.
 using System;
+using System.Net;
+using System.Text;
+using System.Web.Services;
+using System.Web.Services.Description;
 using System.Web.Services.Protocols;
+using System.Xml.Serialization;
 
 namespace InvioSpeseSanitarie.DettaglioErroriReference
 {
+    [WebServiceBinding(Name = "DettaglioErrori730Binding", Namespace = DettaglioErrori730Service.NS)]
     public class DettaglioErrori730Service : SoapHttpClientProtocol
     {
+        public const string NS = "urn:sistemats:730:dettaglioerrori";
+
         public string Username { get; set; }
         public string Password { get; set; }
-        public datiOutput DettaglioErrori(datiInput input) { throw new NotImplementedException(); }
+
+        protected override WebRequest GetWebRequest(Uri uri)
+        {
+            WebRequest request = base.GetWebRequest(uri);
+            if (Username != null)
+            {
+                request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Username + ":" + Password));
+            }
+            return request;
+        }
+
+        [SoapDocumentMethod(NS + "/DettaglioErrori", RequestNamespace = NS, ResponseNamespace = NS, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [return: XmlElement("output")]
+        public datiOutput DettaglioErrori(datiInput input)
+        {
+            object[] results = Invoke("DettaglioErrori", new object[] { input });
+            return (datiOutput)results[0];
+        }
     }
+
+    [XmlType(Namespace = DettaglioErrori730Service.NS)]
     public class datiInput { public string pinCode; public string protocollo; }
+
+    [XmlType(Namespace = DettaglioErrori730Service.NS)]
     public class datiOutput { public string esitoChiamata; public esitoNegativo[] esitiNegativi; public esitoPositivo esitiPositivi; }
+
+    [XmlType(Namespace = DettaglioErrori730Service.NS)]
     public class esitoNegativo { public string descrizione; }
+
+    [XmlType(Namespace = DettaglioErrori730Service.NS)]
     public class esitoPositivo { public dettagliEsito dettagliEsito; }
-    public class dettagliEsito { public byte[] csv; }
+
+    [XmlType(Namespace = DettaglioErrori730Service.NS)]
+    public class dettagliEsito { [XmlElement(DataType = "base64Binary")] public byte[] csv; }
 }

@@ -1,0 +1,48 @@
+// Client of the Sistema TS service of the PDF receipts, in the form of a generated web-reference proxy; only
+// the members the program calls. Username and Password are sent as HTTP basic authentication.
+using System;
+using System.Net;
+using System.Text;
+using System.Web.Services;
+using System.Web.Services.Description;
+using System.Web.Services.Protocols;
+using System.Xml.Serialization;
+
+namespace InvioSpeseSanitarie.RicevutaPdfReference
+{
+    [WebServiceBinding(Name = "RicevutaPdf730Binding", Namespace = RicevutaPdf730Service.NS)]
+    public class RicevutaPdf730Service : SoapHttpClientProtocol
+    {
+        public const string NS = "urn:sistemats:730:ricevutapdf";
+
+        public string Username { get; set; }
+        public string Password { get; set; }
+
+        protected override WebRequest GetWebRequest(Uri uri)
+        {
+            WebRequest request = base.GetWebRequest(uri);
+            if (Username != null)
+            {
+                request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Username + ":" + Password));
+            }
+            return request;
+        }
+
+        [SoapDocumentMethod(NS + "/RicevutaPdf", RequestNamespace = NS, ResponseNamespace = NS, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [return: XmlElement("output")]
+        public datiOutput RicevutaPdf(datiInput input)
+        {
+            object[] results = Invoke("RicevutaPdf", new object[] { input });
+            return (datiOutput)results[0];
+        }
+    }
+
+    [XmlType(Namespace = RicevutaPdf730Service.NS)]
+    public class datiInput { public string pinCode; public string protocollo; }
+
+    /// <summary>
+    /// esitoChiamata "0" with the receipt, otherwise the reason in descrizioneEsito.
+    /// </summary>
+    [XmlType(Namespace = RicevutaPdf730Service.NS)]
+    public class datiOutput { public string esitoChiamata; public string descrizioneEsito; [XmlElement(DataType = "base64Binary")] public byte[] pdf; }
+}

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Xml.Linq;
+using Beans;
+using ICSharpCode.SharpZipLib.Zip;
+using InvioSpeseSanitarie;
+using InvioSpeseSanitarie.Dati;
+using Utility;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// P8 and P9 through the program's managers against the Sistema TS stand-in that scripts/test.sh starts
+    /// (stubs/SistemaTS, reached through the seeded URL options), and the rules and error paths of the send.
+    /// </summary>
+    [Collection("SistemaTS")]
+    public class SistemaTsTests : IDisposable
+    {
+        // Under Mono the first SOAP client puts System.Web's configuration system in place of ConfigurationManager's,
+        // which in the test runner's AppDomain no longer reads Tests.dll.config: these tests run alone and then put
+        // the original back.
+        private static readonly FieldInfo SISTEMA = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+        private static readonly object CONFIGURAZIONE = SISTEMA?.GetValue(null);
+        private static readonly string CER = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOGEI", "SanitelCF.cer");
+        private const string CF = "RSSMRA70A01F205X", PIVA = "01234567890", PWD = "Password1", PIN = "1234567890";
+        private const string CREDENZIALI = "Problemi con il certificato SOGEI o con le credenziali (utente errato, password errata, utente inesistente)";
+        private static readonly Elvetia.Sylenor.Contract.ISylenor sylenor = Connesso();
+
+        private static Elvetia.Sylenor.Contract.ISylenor Connesso()
+        {
+            Elvetia.Sylenor.Contract.ISylenor s = new DAO.Sylenor.Sylenor();
+            s.Connetti("InvioSpese", "", "rossi", "rossi", null);
+            return s;
+        }
+
+        public void Dispose()
+        {
+            SISTEMA?.SetValue(null, CONFIGURAZIONE);
+        }
+
+        private static T Servizio<T>(T manager, string servizio) where T : BaseServiceManager
+        {
+            manager.Url = sylenor.GetOpzione(servizio == "inviospese" ? TipoOpzione.Sistema : TipoOpzione.Globale, @"mw_acn\SOGEI_url_" + servizio);
+            return manager;
+        }
+
+        /// <summary>
+        /// A valid expense, one with the citizen's opposition paid untraced (a warning), one with a bad tax code.
+        /// </summary>
+        private static List<RecordFattura> Righe()
+        {
+            string n = DateTime.Now.ToString("HHmmssfff");
+            DateTime ieri = DateTime.Today.AddDays(-1);
+            return new List<RecordFattura> {
+                new RecordFattura { NumDocumento = "A" + n, DataEmissione = ieri, DataPagamento = ieri, CfCittadino = "SPSGPP60A01F205A", Importo = 120.50m, PagamentoTracciato = true },
+                new RecordFattura { NumDocumento = "B" + n, DataEmissione = ieri, DataPagamento = ieri, Consenso730 = false, Importo = 80m, TipoIVA = "F" },
+                new RecordFattura { NumDocumento = "C" + n, DataEmissione = ieri, DataPagamento = ieri, CfCittadino = "SPSGPP60A01F20", Importo = 50m, PagamentoTracciato = true } };
+        }
+
+        private static string Invia(List<RecordFattura> righe, string password = PWD, string pin = PIN)
+        {
+            InvioSpeseManager mgr = Servizio(new InvioSpeseManager(CER, pin), "inviospese");
+            return mgr.InviaFileSpese(null, CF, password, CF, PIVA + ".zip", mgr.CreaFileSpese(CF, PIVA, righe));
+        }
+
+        private static string Decifra(string base64)
+        {
+            string pfx = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "stubs", "SistemaTS", "SanitelCF.pfx");
+            RSA chiave = new X509Certificate2(pfx, "sistemats", X509KeyStorageFlags.Exportable).GetRSAPrivateKey();
+            return Encoding.UTF8.GetString(chiave.Decrypt(Convert.FromBase64String(base64), RSAEncryptionPadding.Pkcs1));
+        }
+
+        private static string PrimoFile(byte[] zip, out string nome)
+        {
+            using (ZipFile z = new ZipFile(new MemoryStream(zip)))
+            {
+                nome = z[0].Name;
+                return new StreamReader(z.GetInputStream(z[0])).ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void P8_InvioDellElencoDaIlProtocollo()
+        {
+            Assert.Matches("^[0-9]{15,}$", Invia(Righe()));
+        }
+
+        [Fact]
+        public void P9_EsitiDettaglioErroriERicevutaPdf()
+        {
+            List<RecordFattura> righe = Righe();
+            string protocollo = Invia(righe), nome;
+            EsitoInvio esito = Servizio(new EsitoInvioDatiManager(CER, PIN), "esitoinvii").GetEsiti(null, CF, PWD, DateTime.Today, DateTime.Today).Single(e => e.Protocollo == protocollo);
+            Assert.Equal(new[] { "3", "2", "1", "1", "Elaborato" }, new[] { esito.Inviati, esito.Accolti, esito.Warnings, esito.Errori, esito.Stato });
+
+            string csv = PrimoFile(Servizio(new DettaglioErroriManager(CER, PIN), "csverrori").GetCsv(null, CF, PWD, protocollo), out nome);
+            Assert.Equal(protocollo + ".csv", nome);
+            Assert.Contains(protocollo + ";3;" + righe[2].NumDocumento + ";" + righe[2].DataEmissione.ToString("yyyy-MM-dd") + ";I;Codice fiscale del cittadino non valido", csv);
+            Assert.DoesNotContain(righe[0].NumDocumento, csv);
+
+            byte[] pdf = Servizio(new PdfProtocolloManager(CER, PIN), "pdfesito").GetPdf(null, CF, PWD, protocollo);
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+        }
+
+        [Fact]
+        public void FileSpese_TracciatoXml730ConCodiciCifrati()
+        {
+            List<RecordFattura> righe = Righe();
+            righe.Add(new RecordFattura { Operazione = "R", NumDocumento = "A1", DataEmissione = new DateTime(2026, 1, 2), NumDocumentoRimborso = "NC1",
+                DataEmissioneRimborso = new DateTime(2026, 2, 3), DataPagamento = new DateTime(2026, 2, 4), CfCittadino = "SPSGPP60A01F205A", Importo = 10m, TipoIVA = "I" });
+            righe.Add(new RecordFattura { Operazione = "C", NumDocumento = "A2", DataEmissione = new DateTime(2026, 1, 5), CfCittadino = "SPSGPP60A01F205A", Importo = 10m });
+            string nome;
+            XElement xml = XElement.Parse(PrimoFile(new InvioSpeseManager(CER, PIN).CreaFileSpese(CF, PIVA, righe), out nome));
+            Assert.Equal(PIVA + ".xml", nome);
+            Assert.Equal(CF, xml.Element("proprietario").Element("cfProprietario").Value);
+            XElement[] doc = xml.Elements("documentoSpesa").ToArray();
+            Func<XElement, string> testo = e => string.Join("|", e.Descendants().Where(d => !d.HasElements).Select(d => d.Name.LocalName + "=" + d.Value));
+            string ieri = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+
+            Assert.Equal("SPSGPP60A01F205A", Decifra(doc[0].Element("cfCittadino").Value));
+            doc[0].Element("cfCittadino").Remove();
+            Assert.Equal("pIva=" + PIVA + "|dataEmissione=" + ieri + "|dispositivo=1|numDocumento=" + righe[0].NumDocumento + "|dataPagamento=" + ieri
+                + "|flagOperazione=I|tipoSpesa=SR|importo=120.50|naturaIVA=N4|pagamentoTracciato=SI|tipoDocumento=F", testo(doc[0]));
+            Assert.EndsWith("|flagOperazione=I|tipoSpesa=SR|importo=80.00|naturaIVA=N2.2|pagamentoTracciato=NO|tipoDocumento=F|flagOpposizione=1", testo(doc[1]));
+            Assert.Null(doc[1].Element("cfCittadino"));
+            doc[3].Element("cfCittadino").Remove();
+            Assert.Equal("pIva=" + PIVA + "|dataEmissione=2026-02-03|dispositivo=1|numDocumento=NC1|dataPagamento=2026-02-04|flagOperazione=R|tipoSpesa=SR"
+                + "|importo=10.00|aliquotaIVA=22.00|pIva=" + PIVA + "|dataEmissione=2026-01-02|dispositivo=1|numDocumento=A1|pagamentoTracciato=NO|tipoDocumento=F", testo(doc[3]));
+            Assert.Equal("pIva=" + PIVA + "|dataEmissione=2026-01-05|dispositivo=1|numDocumento=A2|flagOperazione=C", testo(doc[4]));
+            Assert.Equal(PIN, Decifra(GenericUtils.EncryptBase64(GenericUtils.GetCryptoProvider(CER), PIN)));
+        }
+
+        [Fact]
+        public void ErroriSoap_MessaggiPerLUtente()
+        {
+            Assert.Equal("Errore nella modalità di autenticazione: Verificare che le credenziali siano correttamente valorizzate",
+                Assert.Throws<Exception>(() => Invia(Righe(), "Sbagliata")).Message);
+            Assert.Equal(CREDENZIALI, Assert.Throws<Exception>(() => Invia(Righe(), PWD, "0000000000")).Message);
+            Assert.Equal("Password scaduta", Assert.Throws<Exception>(() => Servizio(new DettaglioErroriManager(CER, PIN), "csverrori").GetCsv(null, "PWDSCADUTA", PWD, "1")).Message);
+            Assert.Equal(CREDENZIALI, Assert.Throws<Exception>(() => Servizio(new PdfProtocolloManager(CER, PIN), "pdfesito").GetPdf(null, "UTENTESCADUTO", PWD, "1")).Message);
+            Assert.Equal("Utente disabilitato dal sistema TS.", Assert.Throws<Exception>(() =>
+                Servizio(new EsitoInvioDatiManager(CER, PIN), "esitoinvii").GetEsiti(null, "UTENTEDISABILITATO", PWD, DateTime.Today, DateTime.Today)).Message);
+            Assert.Equal("Problemi di rete nell'invio dati [ISS-01]", Assert.Throws<Exception>(() =>
+                new EsitoInvioDatiManager(CER, PIN) { Url = "http://127.0.0.1:9/" }.GetEsiti(null, CF, PWD, DateTime.Today, DateTime.Today)).Message);
+        }
+
+        [Fact]
+        public void ElencoVuotoPeriodoSenzaInviiEProtocolloSenzaScarti()
+        {
+            Assert.Equal("Il file non contiene documenti di spesa", Assert.Throws<Exception>(() => Invia(new List<RecordFattura>())).Message);
+            Assert.Empty(Servizio(new EsitoInvioDatiManager(CER, PIN), "esitoinvii").GetEsiti(null, CF, PWD, new DateTime(2016, 1, 1), new DateTime(2016, 12, 31)));
+            string protocollo = Invia(Righe().Take(1).ToList());
+            Assert.Equal("Nessun documento scartato per il protocollo " + protocollo,
+                Assert.Throws<Exception>(() => Servizio(new DettaglioErroriManager(CER, PIN), "csverrori").GetCsv(null, CF, PWD, protocollo)).Message);
+            Assert.Equal("Protocollo 0 non presente tra gli invii dell'utente",
+                Assert.Throws<Exception>(() => Servizio(new PdfProtocolloManager(CER, PIN), "pdfesito").GetPdf(null, CF, PWD, "0")).Message);
+        }
+
+        [Fact]
+        public void CertificatoDiAutenticazioneAlPostoDelleCredenziali()
+        {
+            X509Certificate2 certificato = new X509Certificate2(CER);
+            Assert.NotNull(Servizio(new EsitoInvioDatiManager(CER, PIN), "esitoinvii").GetEsiti(certificato, null, null, DateTime.Today, DateTime.Today));
+            Assert.Equal(CREDENZIALI, Assert.Throws<Exception>(() =>
+                Servizio(new EsitoInvioDatiManager(CER, "0000000000"), "esitoinvii").GetEsiti(certificato, null, null, DateTime.Today, DateTime.Today)).Message);
+        }
+    }
+
+    [CollectionDefinition("SistemaTS", DisableParallelization = true)]
+    public class SistemaTsCollezione
+    {
+    }
+}
