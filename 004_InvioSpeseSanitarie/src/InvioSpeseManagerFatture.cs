@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using log4net;
 
 namespace InvioSpeseSanitarie
 {
@@ -15,8 +14,6 @@ namespace InvioSpeseSanitarie
     /// </summary>
     public partial class InvioSpeseManager
     {
-        private static readonly ILog loggerFatture = LogManager.GetLogger(typeof(InvioSpeseManager));
-
         /// <summary>
         /// Flat-rate scheme (regime forfettario) of the supplier.
         /// </summary>
@@ -64,7 +61,7 @@ namespace InvioSpeseSanitarie
                 }
                 catch (Exception ex) when (ex is XmlException || ex is FormatException || ex is OverflowException)
                 {
-                    loggerFatture.Warn(Path.GetFileName(file) + " non è una fattura leggibile: " + ex.Message);
+                    logger.Warn(Path.GetFileName(file) + " non è una fattura leggibile: " + ex.Message);
                 }
             }
             dati.Sort((a, b) => a.DataEmissione.CompareTo(b.DataEmissione));
