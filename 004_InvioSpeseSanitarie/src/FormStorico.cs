@@ -19,10 +19,9 @@ namespace InvioSpeseSanitarie
 
 		private void RidimensionaColonne()
 		{
-			// Two columns get a fixed 148, P.T. 40 and the cancel button 30; the other widths are 16
-			// units, e.g. (1260 - 390) / 16 = 54 per unit, and never less than their minimum widths.
-			// The indexes follow the order in which the columns are added.
-			var w = (this.dgStoria.Size.Width - 150 - 150 - 40 - 30 - 20) / 16;
+			// Two columns get a fixed 148, the cancel button 30, and the other widths are 16 units, e.g.
+			// (860 - 330) / 16 = 33 per unit. The indexes follow the order in which the columns are added.
+			var w = (this.dgStoria.Size.Width - 150 - 150 - 30) / 16;
 
 			this.dgStoria.Columns[0].Width = w*2;
 			this.dgStoria.Columns[1].Width = w*2;
