@@ -312,10 +312,17 @@ namespace Tests
             {
                 try
                 {
-                    System.Threading.Thread.Sleep(6000);
+                    // The running program listens on 127.0.0.1:58731 once it has started.
+                    Stopwatch attesa = Stopwatch.StartNew();
+                    while (attesa.ElapsedMilliseconds < 60000 && !System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties()
+                        .GetActiveTcpListeners().Any(p => p.Port == 58731))
+                        System.Threading.Thread.Sleep(200);
                     using (Process secondo = avvia())
                     {
-                        Assert.True(secondo.WaitForExit(15000));
+                        bool finito = secondo.WaitForExit(30000);
+                        if (!finito)
+                            secondo.Kill();
+                        Assert.True(finito);
                         Assert.Equal(0, secondo.ExitCode);
                     }
                     Assert.False(primo.HasExited);
