@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// P6, P10, P11 through the program's code and forms; Storico730 gets only MEDICO's files.
+    /// P6 and P10 through the program's code and forms; Storico730 gets only MEDICO's files.
     /// </summary>
     [Collection("Programma")]
     public class ArchivioFattureTests : IDisposable
@@ -132,30 +132,6 @@ namespace Tests
                 Chiama(f, "btnSalva_Click");
                 Assert.Equal(new[] { "Avviso", "Avviso" }, r.Viste);
             }
-        }
-
-        [Fact]
-        public void P11_CancellazioneInListaComeC()
-        {
-            Archivia(-1, "P11", Riga("5/2026", G(-9)));
-            var lista = new List<RecordFattura>();
-            Form archivio = null;
-            using (FormMain m = new FormMain())
-            using (Risposte r = new Risposte())
-            {
-                typeof(FormMain).GetField("sylenor", NP).SetValue(m, Medico());
-                Righe(m).DataSource = lista;
-                r.Poi("Archivio Invii", f => f.BeginInvoke(new MethodInvoker(() =>
-                {
-                    ((DateTimePicker)f.Controls["dpDataDa"]).Value = G(-1);
-                    Chiama(f, "btnSearch_Click");
-                    Chiama(f, "dgStoria_CellContentClick", f.Controls["dgStoria"], new DataGridViewCellEventArgs(12, 0));
-                }))).Poi("Cancella invio", f => f.DialogResult = DialogResult.Yes).Poi("Archivio Invii", f => (archivio = f).DialogResult = DialogResult.Cancel);
-                Chiama(m, "btnLocalStory_Click");
-                archivio.Dispose();
-            }
-            var c = lista.Single();
-            Assert.Equal(new object[] { "C", "5/2026", G(-9), PAZ, 70.5m }, new object[] { c.Operazione, c.NumDocumento, c.DataEmissione, c.CfCittadino, c.Importo });
         }
 
         // The archive from the given day to today, saved through the dialog.

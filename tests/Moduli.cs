@@ -112,6 +112,31 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Runs the action with a stand-in xdg-open first in the PATH, and returns what the program asked it to
+        /// open, once the given number of requests has come (5 s at most).
+        /// </summary>
+        public static string[] Aperti(int attesi, Action azione)
+        {
+            string cartella = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "apri" + Guid.NewGuid().ToString("N"))).FullName;
+            string traccia = System.IO.Path.Combine(cartella, "aperti.txt"), path = Environment.GetEnvironmentVariable("PATH");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(cartella, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + traccia + "\n");
+            Process.Start("chmod", "+x " + System.IO.Path.Combine(cartella, "xdg-open")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", cartella + ":" + path);
+            try
+            {
+                azione();
+                Func<string[]> aperti = () => System.IO.File.Exists(traccia) ? System.IO.File.ReadAllLines(traccia) : new string[0];
+                Attendi(() => aperti().Length >= attesi);
+                return aperti();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                System.IO.Directory.Delete(cartella, true);
+            }
+        }
+
         public void Dispose()
         {
             timer.Stop();

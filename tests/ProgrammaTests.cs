@@ -20,17 +20,13 @@ namespace Tests
         private const string CF_ROSSI = "RSSMRA70A01F205X";
         private static readonly string Storico = Path.Combine(Application.StartupPath, "Storico730");
 
-        public ProgrammaTests()
-        {
-            // As Program.Main sets it.
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
-        }
-
         /// <summary>
         /// FormMain shown and signed in through its login dialog.
         /// </summary>
-        private static FormMain Apri(Moduli m, string utente, string password)
+        internal static FormMain Apri(Moduli m, string utente, string password)
         {
+            // As Program.Main sets it.
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
             m.SuModulo = f => Accedi(f, utente, password);
             FormMain main = new FormMain();
             main.Show();
@@ -45,17 +41,17 @@ namespace Tests
             Moduli.Premi(f, "btnAccedi");
         }
 
-        private static List<RecordFattura> Righe(FormMain f)
+        internal static List<RecordFattura> Righe(FormMain f)
         {
             return (List<RecordFattura>)Moduli.Leggi<BindingSource>(f, "recordFatturaBindingSource").DataSource;
         }
 
-        private static void Scrivi(FormMain f, string campo, string testo)
+        internal static void Scrivi(FormMain f, string campo, string testo)
         {
             Moduli.Leggi<TextBox>(f, campo).Text = testo;
         }
 
-        private static void TempFile(params string[] righe)
+        internal static void TempFile(params string[] righe)
         {
             Directory.CreateDirectory(Storico);
             File.WriteAllLines(Path.Combine(Storico, CF_ROSSI + "_tmp.csv"), righe);
@@ -162,6 +158,10 @@ namespace Tests
                 Moduli.Premi(main, "btnAdd");
                 Moduli.Premi(main, "btnAnnulla");
                 Assert.Equal("F2/2026", Righe(main).Single().NumDocumento);
+                // The first Salva after Annulla checks the row.
+                Scrivi(main, "tbImporto", "0");
+                Moduli.Premi(main, "btnSalva");
+                Assert.Equal("L' importo non può essere zero o negativo\n", m.Messaggi.Last());
                 Moduli.Premi(main, "btnDelAll");
                 Assert.Empty(Righe(main));
                 main.Close();
@@ -362,30 +362,17 @@ namespace Tests
         [Fact]
         public void P14_AiutoEdEsempioApronoLaPaginaDiSupporto()
         {
-            string cartella = Path.Combine(Path.GetTempPath(), "apri" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(cartella);
-            string traccia = Path.Combine(cartella, "aperte.txt");
-            File.WriteAllText(Path.Combine(cartella, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + traccia + "\n");
-            Process.Start("chmod", "+x " + Path.Combine(cartella, "xdg-open")).WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", cartella + ":" + path);
             TempFile();
-            try
+            using (Moduli m = new Moduli())
             {
-                using (Moduli m = new Moduli())
+                FormMain main = Apri(m, "rossi", "rossi");
+                string[] aperti = Moduli.Aperti(2, () =>
                 {
-                    FormMain main = Apri(m, "rossi", "rossi");
                     Moduli.Premi(main, "btnHelp");
                     Moduli.Premi(main, "BtnExcel");
-                    Moduli.Attendi(() => File.Exists(traccia) && File.ReadAllLines(traccia).Length == 2);
-                    main.Close();
-                }
-                Assert.Equal(2, File.ReadAllLines(traccia).Count(l => l.StartsWith("http://www.support-portal.example/index.php/aggiornamenti/progetti/invio-spese-sanitarie/")));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Directory.Delete(cartella, true);
+                });
+                main.Close();
+                Assert.Equal(2, aperti.Count(l => l.StartsWith("http://www.support-portal.example/index.php/aggiornamenti/progetti/invio-spese-sanitarie/")));
             }
         }
     }

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Beans;
 using ICSharpCode.SharpZipLib.Zip;
@@ -18,8 +19,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// P8 and P9 through the program's managers against the Sistema TS stand-in that scripts/test.sh starts
-    /// (stubs/SistemaTS, reached through the seeded URL options), and the rules and error paths of the send.
+    /// P8, P9 and P11's send through the program's forms against the Sistema TS stand-in that scripts/test.sh starts
+    /// (stubs/SistemaTS, reached through the seeded URL options), and the rules and error paths of the managers.
     /// </summary>
     [Collection("SistemaTS")]
     public class SistemaTsTests : IDisposable
@@ -33,6 +34,8 @@ namespace Tests
         private const string CF = "RSSMRA70A01F205X", PIVA = "01234567890", PWD = "Password1", PIN = "1234567890";
         private const string CREDENZIALI = "Problemi con il certificato SOGEI o con le credenziali (utente errato, password errata, utente inesistente)";
         private static readonly Elvetia.Sylenor.Contract.ISylenor sylenor = Connesso();
+        private static readonly string STORICO = Path.Combine(Application.StartupPath, "Storico730");
+        private readonly List<string> archiviati = new List<string>();
 
         private static Elvetia.Sylenor.Contract.ISylenor Connesso()
         {
@@ -43,6 +46,7 @@ namespace Tests
 
         public void Dispose()
         {
+            archiviati.ForEach(File.Delete);
             SISTEMA?.SetValue(null, CONFIGURAZIONE);
         }
 
@@ -87,27 +91,121 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void P8_InvioDellElencoDaIlProtocollo()
+        private static string Protocollo(Moduli m)
         {
-            Assert.Matches("^[0-9]{15,}$", Invia(Righe()));
+            Assert.StartsWith("Elenco spese sanitarie inviate e in attesa di elaborazione: Protocollo ", m.Messaggi.Last());
+            return m.Messaggi.Last().Split(' ').Last();
+        }
+
+        // The files of a send in Storico730, removed at the end of the test.
+        private string Archivio(string protocollo)
+        {
+            string nome = Path.Combine(STORICO, CF + "_" + DateTime.Today.ToString("yyyyMMdd") + "_" + protocollo);
+            archiviati.AddRange(new[] { nome + ".csv", nome + ".zip" });
+            return nome;
         }
 
         [Fact]
-        public void P9_EsitiDettaglioErroriERicevutaPdf()
+        public void P8_InviaDallaListaArchiviaESvuota()
+        {
+            string num = "P8" + DateTime.Now.ToString("HHmmssfff"), oggi = DateTime.Today.ToString("dd/MM/yyyy"), nome;
+            ProgrammaTests.TempFile();
+            using (Moduli m = new Moduli())
+            {
+                FormMain main = ProgrammaTests.Apri(m, "rossi", "rossi");
+                Moduli.Premi(main, "btnAdd");
+                ProgrammaTests.Scrivi(main, "tbNumDocumento", num);
+                ProgrammaTests.Scrivi(main, "tbCfCittadino", "SPSGPP60A01F205A");
+                ProgrammaTests.Scrivi(main, "tbImporto", "45,50");
+                Moduli.Premi(main, "btnSalva");
+                Moduli.Premi(main, "btnInvia");
+                string archivio = Archivio(Protocollo(m));
+                Assert.Empty(ProgrammaTests.Righe(main));
+                main.Close();
+                Assert.Equal(oggi + ";" + num + ";I;SR;SPSGPP60A01F205A;45.50;N;S;E;N;" + oggi + ";;", File.ReadAllText(archivio + ".csv").Trim());
+                Assert.Contains("<numDocumento>" + num + "</numDocumento>", PrimoFile(File.ReadAllBytes(archivio + ".zip"), out nome));
+                Assert.Equal(PIVA + ".xml", nome);
+            }
+        }
+
+        [Fact]
+        public void P9_EsitiDettaglioErroriERicevutaPdfDallaFinestra()
         {
             List<RecordFattura> righe = Righe();
-            string protocollo = Invia(righe), nome;
-            EsitoInvio esito = Servizio(new EsitoInvioDatiManager(CER, PIN), "esitoinvii").GetEsiti(null, CF, PWD, DateTime.Today, DateTime.Today).Single(e => e.Protocollo == protocollo);
-            Assert.Equal(new[] { "3", "2", "1", "1", "Elaborato" }, new[] { esito.Inviati, esito.Accolti, esito.Warnings, esito.Errori, esito.Stato });
+            string protocollo = Invia(righe), csv = Path.Combine(Path.GetTempPath(), protocollo + ".csv"), pdf = Path.Combine(Path.GetTempPath(), protocollo + ".pdf");
+            EsitoInvio esito = null;
+            string[] aperti = null;
+            Form finestra = null;
+            ProgrammaTests.TempFile();
+            using (Moduli m = new Moduli())
+            {
+                FormMain main = ProgrammaTests.Apri(m, "rossi", "rossi");
+                m.SuModulo = f =>
+                {
+                    if (f.Text == "Save As")
+                    {
+                        f.Controls.OfType<ComboBox>().First(c => c.Text.StartsWith(protocollo)).Text = pdf;
+                        f.AcceptButton.PerformClick();
+                        return;
+                    }
+                    Moduli.Premi(f, "btnSearch");
+                    BindingSource esiti = Moduli.Leggi<BindingSource>(f, "esitoInvioBindingSource");
+                    esiti.Position = ((List<EsitoInvio>)esiti.DataSource).FindIndex(e => e.Protocollo == protocollo);
+                    esito = (EsitoInvio)esiti.Current;
+                    aperti = Moduli.Aperti(2, () =>
+                    {
+                        foreach (int colonna in new[] { 8, 9 })
+                            Moduli.Chiama(f, "dgEsitoInvii_CellContentClick", null, new DataGridViewCellEventArgs(colonna, esiti.Position));
+                    });
+                    (finestra = f).DialogResult = DialogResult.Cancel;
+                };
+                Moduli.Chiama(main, "btnStorico_Click", null, EventArgs.Empty);
+                // FormMain leaves its dialogs to the finalizer, where Mono's Dispose fails.
+                finestra.Dispose();
+                main.Close();
+            }
+            Assert.Equal(new[] { protocollo, "3", "2", "1", "1", "Elaborato" }, new[] { esito.Protocollo, esito.Inviati, esito.Accolti, esito.Warnings, esito.Errori, esito.Stato });
+            Assert.Equal(new[] { csv, pdf }, aperti);
+            string errori = File.ReadAllText(csv);
+            Assert.Contains(protocollo + ";3;" + righe[2].NumDocumento + ";" + righe[2].DataEmissione.ToString("yyyy-MM-dd") + ";I;Codice fiscale del cittadino non valido", errori);
+            Assert.DoesNotContain(righe[0].NumDocumento, errori);
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(pdf), 0, 4));
+            File.Delete(csv);
+            File.Delete(pdf);
+        }
 
-            string csv = PrimoFile(Servizio(new DettaglioErroriManager(CER, PIN), "csverrori").GetCsv(null, CF, PWD, protocollo), out nome);
-            Assert.Equal(protocollo + ".csv", nome);
-            Assert.Contains(protocollo + ";3;" + righe[2].NumDocumento + ";" + righe[2].DataEmissione.ToString("yyyy-MM-dd") + ";I;Codice fiscale del cittadino non valido", csv);
-            Assert.DoesNotContain(righe[0].NumDocumento, csv);
-
-            byte[] pdf = Servizio(new PdfProtocolloManager(CER, PIN), "pdfesito").GetPdf(null, CF, PWD, protocollo);
-            Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+        [Fact]
+        public void P11_CancellazioneDallArchivioDiUnaSpesaSenzaConsenso()
+        {
+            string num = "P11" + DateTime.Now.ToString("HHmmssfff"), ieri = DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy");
+            // Sent yesterday without the citizen's consent, so without a tax code.
+            File.WriteAllText(Archivio(num) + ".csv", new string(InvioSpeseManager.ExportFileCsv(new List<RecordFattura> {
+                new RecordFattura { NumDocumento = num, DataEmissione = DateTime.Today.AddDays(-1), DataPagamento = DateTime.Today.AddDays(-1), Consenso730 = false, Importo = 30m } })));
+            int larghezza = 0, spazio = 0;
+            Form finestra = null;
+            ProgrammaTests.TempFile();
+            using (Moduli m = new Moduli())
+            {
+                FormMain main = ProgrammaTests.Apri(m, "rossi", "rossi");
+                m.SuModulo = f =>
+                {
+                    Moduli.Premi(f, "btnSearch");
+                    DataGridView griglia = Moduli.Leggi<DataGridView>(f, "dgStoria");
+                    // The whole row, the cancel button included, fits the grid beside its scroll bar.
+                    larghezza = griglia.Columns.Cast<DataGridViewColumn>().Sum(c => c.Width);
+                    spazio = griglia.ClientSize.Width - SystemInformation.VerticalScrollBarWidth;
+                    int riga = ((List<RecordFattura>)Moduli.Leggi<BindingSource>(f, "recordFatturaBindingSource").DataSource).FindIndex(r => r.NumDocumento == num);
+                    Moduli.Chiama(f, "dgStoria_CellContentClick", griglia, new DataGridViewCellEventArgs(12, riga));
+                    (finestra = f).DialogResult = DialogResult.Cancel;
+                };
+                Moduli.Chiama(main, "btnLocalStory_Click", null, EventArgs.Empty);
+                finestra.Dispose();
+                Moduli.Premi(main, "btnInvia");
+                string archivio = Archivio(Protocollo(m));
+                main.Close();
+                Assert.Equal(ieri + ";" + num + ";C;SR;;30.00;N;N;E;N;" + ieri + ";;", File.ReadAllText(archivio + ".csv").Trim());
+            }
+            Assert.InRange(larghezza, 1, spazio);
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Elvetia.Queue.Consumer.Example
 {
     /// <summary>
-    /// The host's part and no more: it receives the plug-in's feedback, notices and messages.
+    /// The host's part and no more: it receives the plug-in's feedback.
     /// </summary>
     class ExampleHost : IPluginHost
     {
@@ -15,7 +15,7 @@ namespace Elvetia.Queue.Consumer.Example
     }
 
     /// <summary>
-    /// A plug-in with no licence: Start leaves it idle, while property_set still reaches it.
+    /// A plug-in with no licence: CheckLicense refuses Start, and the plug-in stays idle.
     /// </summary>
     class ExamplePlugin : MainQueuePlugin
     {
@@ -64,13 +64,6 @@ namespace Elvetia.Queue.Consumer.Example
 
         protected override void ScheduleNow(string value)
         {
-            Host.Feedback("elaborazione immediata richiesta", this);
-            OnNotify(new NotifyArgs(NotifyType.Info, "Schedule_Now", value));
-        }
-
-        protected override void PropertySet(string name, string value)
-        {
-            OnSendMessage(new SendMessageArgs(name + "=" + value));
         }
     }
 
@@ -81,8 +74,6 @@ namespace Elvetia.Queue.Consumer.Example
         {
             ExamplePlugin plugin = new ExamplePlugin();
             plugin.Host = new ExampleHost();
-            plugin.Notify += (s, na) => Console.WriteLine("Notify {0}: {1} - {2}", na.NotifyType, na.Title, na.Message);
-            plugin.SendMessage += (s, sma) => Console.WriteLine("SendMessage: {0}", sma.Message);
 
             // The plug-in's timer ticks on this thread's message loop, so the plug-in is driven from it.
             Timer passi = new Timer();
@@ -92,10 +83,6 @@ namespace Elvetia.Queue.Consumer.Example
                 passi.Stop();
                 Console.WriteLine("Start");
                 plugin.Start();
-                Console.WriteLine("property_set Schedule_Now");
-                plugin.property_set("Schedule_Now", "adesso");
-                Console.WriteLine("property_set Intervallo");
-                plugin.property_set("Intervallo", "60");
                 Console.WriteLine("Stop");
                 plugin.Stop();
                 Application.ExitThread();

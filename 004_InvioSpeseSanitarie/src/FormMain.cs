@@ -25,7 +25,8 @@ namespace InvioSpeseSanitarie {
         /// <summary>
         /// Set by Annulla and by a declined edit so that the next SalvaRiga call, fired when
         /// CancelEdit moves the grid and raises RowValidating, returns at once instead of
-        /// validating the row being discarded. SalvaRiga clears it after one use.
+        /// validating the row being discarded. It is cleared once CancelEdit returns, as CancelEdit
+        /// may raise no RowValidating at all (Mono).
         /// </summary>
         private bool stoAnnullando = false;
         /// <summary>
@@ -349,6 +350,7 @@ namespace InvioSpeseSanitarie {
                 ((ICancelAddNew)this.recordFatturaBindingSource).CancelNew(this.recordFatturaBindingSource.Count - 1);
                 this.insert = false;
             }
+            this.stoAnnullando = false;
             this.gbDetail.Enabled = (this.recordFatturaBindingSource.Current != null);
             this.AbilitaPulsanti(this.insert);
         }
@@ -421,6 +423,7 @@ namespace InvioSpeseSanitarie {
                         // swallows the validation that the cancel triggers.
                         this.stoAnnullando = true;
                         this.recordFatturaBindingSource.CancelEdit();
+                        this.stoAnnullando = false;
                         this.gbDetail.Enabled = (this.recordFatturaBindingSource.Current != null);
                         this.AbilitaPulsanti(this.insert);
                         return;
@@ -965,6 +968,7 @@ namespace InvioSpeseSanitarie {
                 record.NumDocumento = e.Dato.NumDocumento;
             }
             record.Importo = e.Dato.Importo;
+            record.Consenso730 = e.Dato.Consenso730;
             record.Operazione = "C";
 
             this.recordFatturaBindingSource.Add(record);

@@ -19,9 +19,10 @@ namespace InvioSpeseSanitarie
 
 		private void RidimensionaColonne()
 		{
-			// Two columns get a fixed 148, the cancel button 30, and the other widths are 16 units, e.g.
-			// (860 - 330) / 16 = 33 per unit. The indexes follow the order in which the columns are added.
-			var w = (this.dgStoria.Size.Width - 150 - 150 - 30) / 16;
+			// Two columns get a fixed 148, the traced-payment column 40, the cancel button 30, and the other
+			// widths are 16 units of what is left beside the vertical scroll bar, 35 at least (the columns' minimum
+			// widths). The indexes follow the order in which the columns are added.
+			var w = Math.Max(35, (this.dgStoria.ClientSize.Width - SystemInformation.VerticalScrollBarWidth - 148 - 148 - this.pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth - 30) / 16);
 
 			this.dgStoria.Columns[0].Width = w*2;
 			this.dgStoria.Columns[1].Width = w*2;
