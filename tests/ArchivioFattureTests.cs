@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Elvetia.Sylenor.Contract;
 using InvioSpeseSanitarie;
@@ -18,8 +17,6 @@ namespace Tests
     public class ArchivioFattureTests : IDisposable
     {
         private const string CF = "RSSMRA70A01F205X", MEDICO = "TSTMDC80A01H501Z", PAZ = "SPSGPP60A01F205A";
-        private const BindingFlags NP = BindingFlags.NonPublic | BindingFlags.Instance;
-        private static readonly Action<Form> OK = f => f.DialogResult = DialogResult.OK;
         private static readonly string seme = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "InvioSpeseSanitarie", "Fatture", CF);
         private static readonly string storico = Path.Combine(Application.StartupPath, "Storico730");
         private readonly string tmp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
@@ -57,7 +54,6 @@ namespace Tests
         [Fact]
         public void P6_FattureDelPeriodoSenzaQuelleGiaInviate()
         {
-            Assert.Equal(Path.Combine(Application.StartupPath, "Fatture", CF), InvioSpeseManager.GetDirFatture(CF));
             // Both ends included; pickers carry a time.
             var r = Fatture(F(11, 5).AddHours(15.5), F(12, 1), seme, Riga("2/2026", F(11, 20), "C"));
             Assert.Equal(new[] { "1/2026", "3/2026" }, r.Select(x => x.NumDocumento));
@@ -121,16 +117,16 @@ namespace Tests
         public void P10_ArchivioVuoto()
         {
             using (FormStorico f = new FormStorico(Medico(), "X"))
-            using (Risposte r = new Risposte().Poi("Avviso", OK).Poi("Avviso", OK))
+            using (Moduli m = new Moduli())
             {
                 f.Show();
                 Assert.False(f.Controls["btnSalva"].Enabled);
-                Chiama(f, "btnSearch_Click");
-                Assert.Empty(Righe(f).DataSource as List<RecordFattura>);
+                Moduli.Chiama(f, "btnSearch_Click", null, EventArgs.Empty);
+                Assert.Empty(Moduli.Leggi<BindingSource>(f, "recordFatturaBindingSource").DataSource as List<RecordFattura>);
                 Assert.True(f.Controls["btnSalva"].Enabled);
                 // Same message, no file dialog.
-                Chiama(f, "btnSalva_Click");
-                Assert.Equal(new[] { "Avviso", "Avviso" }, r.Viste);
+                Moduli.Chiama(f, "btnSalva_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Nessuna fattura inviata nel periodo indicato", "Nessuna fattura inviata nel periodo indicato" }, m.Messaggi);
             }
         }
 
@@ -145,16 +141,15 @@ namespace Tests
                 creati.AddRange(new[] { host, exe });
             }
             using (FormStorico f = new FormStorico(Medico(), MEDICO))
-            using (Risposte r = new Risposte())
+            using (Moduli m = new Moduli())
             {
                 f.Show();
                 Application.DoEvents();
                 ((DateTimePicker)f.Controls["dpDataDa"]).Value = G(da);
-                Chiama(f, "btnSearch_Click");
-                r.Poi("Save As", d => { d.Controls.OfType<ComboBox>().First(c => c.Text.StartsWith("storico")).Text = file; d.AcceptButton.PerformClick(); })
-                    .Poi("Avviso", OK);
-                Chiama(f, "btnSalva_Click");
-                return (List<RecordFattura>)Righe(f).DataSource;
+                Moduli.Chiama(f, "btnSearch_Click", null, EventArgs.Empty);
+                m.SuModulo = d => { d.Controls.OfType<ComboBox>().First(c => c.Text.StartsWith("storico")).Text = file; d.AcceptButton.PerformClick(); };
+                Moduli.Chiama(f, "btnSalva_Click", null, EventArgs.Empty);
+                return (List<RecordFattura>)Moduli.Leggi<BindingSource>(f, "recordFatturaBindingSource").DataSource;
             }
         }
 
@@ -165,46 +160,6 @@ namespace Tests
             s.Connetti("InvioSpese", "", "rossi", "rossi", null);
             s.User.CodiceFiscale = MEDICO;
             return s;
-        }
-
-        private static void Chiama(object o, string metodo, params object[] argomenti) =>
-            o.GetType().GetMethod(metodo, NP).Invoke(o, argomenti.Length == 0 ? new object[] { o, EventArgs.Empty } : argomenti);
-
-        private static BindingSource Righe(Form f) => (BindingSource)f.GetType().GetField("recordFatturaBindingSource", NP).GetValue(f);
-
-        // Answers dialogs in order by title; after 5 s waiting, cancels them.
-        private sealed class Risposte : IDisposable
-        {
-            private readonly Queue<Tuple<string, Action<Form>>> passi = new Queue<Tuple<string, Action<Form>>>();
-            private readonly Timer timer = new Timer { Interval = 100 };
-            private int attese;
-            private Form pronta;
-            public readonly List<string> Viste = new List<string>();
-
-            public Risposte()
-            {
-                timer.Tick += delegate
-                {
-                    var aperte = Application.OpenForms.Cast<Form>().ToList();
-                    Form f = aperte.FirstOrDefault(x => passi.Count > 0 && x.Visible && x.Text == passi.Peek().Item1);
-                    // Answered a tick after it shows.
-                    if (f != null && f != pronta)
-                        pronta = f;
-                    else if (f != null)
-                    {
-                        Viste.Add(f.Text);
-                        passi.Dequeue().Item2(f);
-                        attese = 0;
-                    }
-                    else if (aperte.Any(x => x.Modal) && ++attese > 50)
-                        aperte.Where(x => x.Modal).ToList().ForEach(x => x.DialogResult = DialogResult.Cancel);
-                };
-                timer.Start();
-            }
-
-            public Risposte Poi(string titolo, Action<Form> azione) { passi.Enqueue(Tuple.Create(titolo, azione)); return this; }
-
-            public void Dispose() { timer.Dispose(); }
         }
     }
 }

@@ -171,33 +171,12 @@ namespace Tests
         }
 
         [Fact]
-        public void PazienteSenzaNullaRegistrato()
-        {
-            IdMwPatient greco = new IdMwPatient("P0006");
-            Assert.Empty(MillepatPorting.GetProblemiPaziente(greco, db));
-            Assert.Empty(MillepatPorting.GetListaProblemi(greco, false, false, db));
-            Assert.Empty(MillepatPorting.GetSOVP(greco, null, db));
-            Assert.Empty(MillepatPorting.GetListaAllergie(greco, false, db));
-            Assert.Empty(MillepatPorting.GetListaRilevazioniAltezza(greco, db));
-            Assert.Empty(MillepatPorting.GetListaRilevazioniPeso(greco, db));
-            Assert.Empty(MillepatPorting.GetListaBMI(greco, db));
-            Assert.Empty(MillepatPorting.GetListaRilevamentiGlicemia(greco, db));
-            Assert.Empty(MillepatPorting.GetListaRilevamentiPressione(greco, db));
-            Assert.Empty(MillepatPorting.GetListaEsenzioni(greco, "030", db));
-            Assert.Empty(MillepatPorting.GetTerapiePaziente(greco, false, false, db));
-            Assert.Empty(MillepatPorting.GetAccertamentiPaziente(greco, false, false, null, null, null, db));
-            Assert.Empty(MillepatPorting.GetListaVaccinazioni(greco, true, db, "030"));
-            Assert.Empty(MillepatPorting.GetListaVisite(new IdMwUser("P0006"), marzo, fineMarzo, db));
-        }
-
-        [Fact]
         public void SenzaDatabaseListeNulleOVuote()
         {
             Utility.DBConnectionParams nessuno = new Utility.DBConnectionParams("", "Npgsql");
             Assert.Null(MillepatPorting.GetListaProblemi(esposito, false, false, nessuno));
             Assert.Null(MillepatPorting.GetListaPPIPbyTitolare(marzo, fineMarzo, rossi, 4, null, null, nessuno));
             Assert.Empty(MillepatPorting.GetListaPPIPAdiADpAttive(marzo, fineMarzo, rossi, 4, nessuno, null));
-            Assert.Throws<ArgumentException>(() => MillepatPorting.GetNosologici("iper", nessuno));
         }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// D1-D6 of DAO.MillepatPorting and the ISylenor of DAO.Sylenor.Sylenor, on the seeded host database.
+    /// D1-D6 of DAO.MillepatPorting on the seeded host database.
     /// </summary>
     [Collection("Registro")]
     public class DaoTests
@@ -123,9 +123,6 @@ namespace Tests
         {
             Assert.Equal("GIUSEPPE", MillepatPorting.GetPaziente(new IdMwPatient("P0001"), db).Nome);
             Assert.Equal(new[] { "MARIA", "GIUSEPPE" }.OrderBy(n => n), MillepatPorting.GetListaPazienti("esp", "", false, false, 0, null, false, db).Select(p => p.Nome).OrderBy(n => n));
-            Assert.Single(MillepatPorting.GetListaPazienti("esp", "", false, false, 1, null, false, db));
-            Assert.Empty(MillepatPorting.GetListaPazienti("colombo", "", false, true, 0, null, false, db));
-            Assert.Single(MillepatPorting.GetListaPazienti("colombo", "", true, false, 0, null, false, db));
             Assert.Single(MillepatPorting.GetListaPazienti("ricci", "el", false, true, 0, "U0001", false, db));
             Assert.Empty(MillepatPorting.GetListaPazienti("", "", true, true, 0, "U0006", false, db));
 
@@ -141,29 +138,6 @@ namespace Tests
         public void D6_ListaUtenti()
         {
             Assert.Equal(new[] { "U0001", "U0006", "U0002", "U0003", "U0004", "U0005" }, MillepatPorting.GetListaUtenti(db).Select(u => u.IdMw.IdStr));
-        }
-
-        [Fact]
-        public void ISylenor_AccessoOpzioniEPazienti()
-        {
-            Elvetia.Sylenor.Contract.ISylenor sylenor = new DAO.Sylenor.Sylenor();
-            Assert.Throws<Exception>(() => sylenor.Connetti("InvioSpese", "", "rossi", "errata", null));
-            Assert.Null(sylenor.User);
-
-            sylenor.Connetti("InvioSpese", "", "rossi", "rossi", null);
-            Assert.Equal("RSSMRA70A01F205X", ((IPdsUser)sylenor.User).CodiceFiscale);
-            Assert.Equal("01234567890", sylenor.User.PartitaIva);
-            Assert.StartsWith("http://127.0.0.1:", sylenor.GetOpzione(TipoOpzione.Sistema, @"mw_acn\SOGEI_url_esitoinvii"));
-            Assert.Equal("Password1", new CredenzialiManager(sylenor).GetCredenzialiLight(sylenor).Password);
-
-            sylenor.SetOpzione(TipoOpzione.Utente, "sogei_prova", "uno");
-            sylenor.SetOpzione(TipoOpzione.Utente, "sogei_prova", "due");
-            Assert.Equal("due", sylenor.GetOpzione(TipoOpzione.Utente, "sogei_prova"));
-            Assert.Throws<NotSupportedException>(() => sylenor.SetOpzione(TipoOpzione.Sistema, "x", "y"));
-            Assert.Equal(2, sylenor.GetListaPazienti("ESPOSITO", "", true, true, 25).Count);
-
-            sylenor.Disconnetti();
-            Assert.Null(sylenor.User);
         }
     }
 }

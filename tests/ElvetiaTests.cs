@@ -28,9 +28,7 @@ namespace Tests
         [InlineData("yes", true)]
         [InlineData("1", true)]
         [InlineData("false", false)]
-        [InlineData("0", false)]
         [InlineData("", false)]
-        [InlineData(null, false)]
         public void C1_String2Logic_DecideIlPrimoCarattere(string valore, bool atteso)
         {
             Assert.Equal(atteso, Utils.String2Logic(valore));

@@ -100,12 +100,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// Lets the message loop run until the condition holds (5 s at most).
+        /// Lets the message loop run until the condition holds (5 s at most, or the time given).
         /// </summary>
-        public static void Attendi(Func<bool> condizione)
+        public static void Attendi(Func<bool> condizione, int millisecondi = 5000)
         {
             Stopwatch sw = Stopwatch.StartNew();
-            while (!condizione() && sw.ElapsedMilliseconds < 5000)
+            while (!condizione() && sw.ElapsedMilliseconds < millisecondi)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);

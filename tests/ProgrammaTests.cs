@@ -283,7 +283,7 @@ namespace Tests
                     FormMain giusto = new FormMain();
                     giusto.Show();
                     Moduli.Attendi(() => Moduli.Leggi(giusto, "authCert") != null);
-                    Assert.Equal(1, m.Messaggi.Count);
+                    Assert.Single(m.Messaggi);
                     Assert.Contains(CF_ROSSI, Moduli.Leggi<System.Security.Cryptography.X509Certificates.X509Certificate2>(giusto, "authCert").Subject);
                     giusto.Close();
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Windows.Forms;
 using Beans.Commons;
 using Elvetia.Queue.Consumer;
@@ -68,16 +67,6 @@ namespace Tests
             protected override void PropertySet(string name, string value) { OnSendMessage(new SendMessageArgs(name + "=" + value)); }
         }
 
-        private static void AttendiFinche(Func<bool> condizione, int millisecondi = 5000)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!condizione() && sw.ElapsedMilliseconds < millisecondi)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(5);
-            }
-        }
-
         [Fact]
         public void Q2_CicloDiVitaDelPlugin()
         {
@@ -89,7 +78,7 @@ namespace Tests
             plugin.Start();
             Assert.Equal(new[] { "CheckLicense", "CleanupData", "InitializeEnviroment" }, plugin.Chiamate);
 
-            AttendiFinche(() => plugin.Chiamate.FindAll(c => c == "DoWork").Count >= 2);
+            Moduli.Attendi(() => plugin.Chiamate.FindAll(c => c == "DoWork").Count >= 2);
             Assert.True(plugin.Chiamate.FindAll(c => c == "DoWork").Count >= 2);
             Assert.Contains("DoWork:fatto", notifiche);
 
@@ -102,7 +91,7 @@ namespace Tests
             plugin.Stop();
             Assert.Equal("UnInitializeEnviroment", plugin.Chiamate[plugin.Chiamate.Count - 1]);
             int cicli = plugin.Chiamate.Count;
-            AttendiFinche(() => plugin.Chiamate.Count > cicli, 200);
+            Moduli.Attendi(() => plugin.Chiamate.Count > cicli, 200);
             Assert.Equal(cicli, plugin.Chiamate.Count);
         }
 
@@ -115,7 +104,7 @@ namespace Tests
 
             PluginDiProva senzaAmbiente = new PluginDiProva { Licenza = true, AmbientePronto = false };
             senzaAmbiente.Start();
-            AttendiFinche(() => senzaAmbiente.Chiamate.Contains("DoWork"), 200);
+            Moduli.Attendi(() => senzaAmbiente.Chiamate.Contains("DoWork"), 200);
             Assert.DoesNotContain("DoWork", senzaAmbiente.Chiamate);
             senzaAmbiente.Stop();
         }

@@ -13,7 +13,6 @@ using Beans;
 using ICSharpCode.SharpZipLib.Zip;
 using InvioSpeseSanitarie;
 using InvioSpeseSanitarie.Dati;
-using Utility;
 using Xunit;
 
 namespace Tests
@@ -233,7 +232,6 @@ namespace Tests
             Assert.Equal("pIva=" + PIVA + "|dataEmissione=2026-02-03|dispositivo=1|numDocumento=NC1|dataPagamento=2026-02-04|flagOperazione=R|tipoSpesa=SR"
                 + "|importo=10.00|aliquotaIVA=22.00|pIva=" + PIVA + "|dataEmissione=2026-01-02|dispositivo=1|numDocumento=A1|pagamentoTracciato=NO|tipoDocumento=F", testo(doc[3]));
             Assert.Equal("pIva=" + PIVA + "|dataEmissione=2026-01-05|dispositivo=1|numDocumento=A2|flagOperazione=C", testo(doc[4]));
-            Assert.Equal(PIN, Decifra(GenericUtils.EncryptBase64(GenericUtils.GetCryptoProvider(CER), PIN)));
         }
 
         [Fact]

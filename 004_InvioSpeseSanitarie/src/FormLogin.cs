@@ -30,13 +30,6 @@ namespace InvioSpeseSanitarie
 
         private void btnAccedi_Click(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(tbUtente.Text))
-            {
-                MessageBox.Show("Inserire il nome utente", "Accesso", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                tbUtente.Focus();
-                return;
-            }
-
             try
             {
                 sylenor.Connetti("InvioSpese", "", tbUtente.Text, tbPassword.Text, null);

@@ -16,7 +16,6 @@ namespace InvioSpeseSanitarie
     /// </summary>
     public partial class InvioSpeseManager
     {
-        public const string INTESTAZIONE_CSV = "DataEmissione;NumDocumento;Operazione;TipoSpesa;CfCittadino;Importo;PagamentoTracciato;Consenso730;TipoIVA;Bollo;DataPagamento;NumDocumentoRimborso;DataEmissioneRimborso";
         private const string FORMATO_DATA = "dd/MM/yyyy";
         private const int CAMPI_OBBLIGATORI = 11;
 

@@ -15,15 +15,11 @@ namespace Beans
         public string Nome { get; set; }
         public string CodiceFiscale { get; set; }
         public DateTime? DataNascita { get; set; }
-        public string Sesso { get; set; }
 
         /// <summary>
         /// The holder (doctor) the patient is registered with.
         /// </summary>
         public IdMwUser IDTitolare { get; set; }
-
-        public bool Revocato { get; set; }
-        public bool Deceduto { get; set; }
     }
 
     public class Comune : IComune

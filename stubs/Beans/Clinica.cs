@@ -265,13 +265,11 @@ namespace Beans
     /// </summary>
     public class Impegnativa
     {
-        /// <param name="daProgrammaOspite">True when read from the host program.</param>
+        /// <param name="daProgrammaOspite">True when read from the host program; nothing reads it back.</param>
         public Impegnativa(bool daProgrammaOspite)
         {
-            DaProgrammaOspite = daProgrammaOspite;
         }
 
-        public bool DaProgrammaOspite { get; private set; }
         public string Id { get; set; }
         public string BAR1BAR2 { get; set; }
         public IIdMw IdPazienteMw { get; set; }

@@ -1,5 +1,5 @@
 // Plain stand-in for the host medical-record program's automation object (the program itself is not
-// rebuilt): it keeps the objects it is given in memory and finds nothing of its own, so the callers run.
+// rebuilt): it keeps nothing it is given and finds nothing of its own, so the callers run.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +10,7 @@ namespace MillePat
 {
     public class Automazione
     {
-        private readonly Dictionary<string, Dictionary<string, string>> _oggetti = new Dictionary<string, Dictionary<string, string>>();
+        private int _nuovi;
         private Dictionary<string, string> _corrente = new Dictionary<string, string>();
 
         /// <summary>
@@ -26,9 +26,7 @@ namespace MillePat
         /// </summary>
         public string NewObject(string classe, string oggetto)
         {
-            string handle = classe + "." + oggetto + "." + (_oggetti.Count + 1);
-            _oggetti[handle] = new Dictionary<string, string>();
-            return handle;
+            return classe + "." + oggetto + "." + (++_nuovi);
         }
 
         /// <summary>
@@ -36,13 +34,11 @@ namespace MillePat
         /// </summary>
         public string CaricaNuovo(string handle, string filtri)
         {
-            _oggetti[handle]["filtri"] = filtri;
             return handle;
         }
 
         public void ScriviAttributo(string handle, string attributo, string valore)
         {
-            _oggetti[handle][attributo] = valore;
         }
 
         public void Aggiorna(string handle)

@@ -1,8 +1,5 @@
 // Client of the Sistema TS error-details service, in the form of a generated web-reference proxy; only the
-// members the program calls. Username and Password are sent as HTTP basic authentication.
-using System;
-using System.Net;
-using System.Text;
+// members the program calls. Username and Password come from BaseServiceClient.
 using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
@@ -11,22 +8,9 @@ using System.Xml.Serialization;
 namespace InvioSpeseSanitarie.DettaglioErroriReference
 {
     [WebServiceBinding(Name = "DettaglioErrori730Binding", Namespace = DettaglioErrori730Service.NS)]
-    public class DettaglioErrori730Service : SoapHttpClientProtocol
+    public class DettaglioErrori730Service : BaseServiceClient
     {
         public const string NS = "urn:sistemats:730:dettaglioerrori";
-
-        public string Username { get; set; }
-        public string Password { get; set; }
-
-        protected override WebRequest GetWebRequest(Uri uri)
-        {
-            WebRequest request = base.GetWebRequest(uri);
-            if (Username != null)
-            {
-                request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Username + ":" + Password));
-            }
-            return request;
-        }
 
         [SoapDocumentMethod(NS + "/DettaglioErrori", RequestNamespace = NS, ResponseNamespace = NS, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         [return: XmlElement("output")]

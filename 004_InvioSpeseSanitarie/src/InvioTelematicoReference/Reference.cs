@@ -1,8 +1,5 @@
 // Client of the Sistema TS service that receives the expense files, in the form of a generated web-reference
-// proxy; only the members the program calls. Username and Password are sent as HTTP basic authentication.
-using System;
-using System.Net;
-using System.Text;
+// proxy; only the members the program calls. Username and Password come from BaseServiceClient.
 using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
@@ -11,22 +8,9 @@ using System.Xml.Serialization;
 namespace InvioSpeseSanitarie.InvioTelematicoReference
 {
     [WebServiceBinding(Name = "InvioTelematicoSS730pBinding", Namespace = InvioTelematicoSS730pService.NS)]
-    public class InvioTelematicoSS730pService : SoapHttpClientProtocol
+    public class InvioTelematicoSS730pService : BaseServiceClient
     {
         public const string NS = "urn:sistemats:730:invio";
-
-        public string Username { get; set; }
-        public string Password { get; set; }
-
-        protected override WebRequest GetWebRequest(Uri uri)
-        {
-            WebRequest request = base.GetWebRequest(uri);
-            if (Username != null)
-            {
-                request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(Username + ":" + Password));
-            }
-            return request;
-        }
 
         [SoapDocumentMethod(NS + "/inviaFile", RequestNamespace = NS, ResponseNamespace = NS, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         [return: XmlElement("output")]

@@ -9,33 +9,7 @@ using MilleBridge.Adapter.Interface;
 
 namespace MilleBridge.Adapter
 {
-    public abstract class AdapterClinico
-    {
-        protected readonly Database _db;
-
-        protected AdapterClinico(Utility.DBConnectionParams backEnd)
-        {
-            _db = new Database(backEnd);
-        }
-
-        /// <summary>
-        /// The value of an optional filter: the queries read '' as "any".
-        /// </summary>
-        protected static string Qualsiasi(string valore)
-        {
-            return valore ?? string.Empty;
-        }
-
-        /// <summary>
-        /// Newest first by the given date column when the parameter @perData is true, then by id.
-        /// </summary>
-        protected static string OrdinePerData(string colonnaData, string colonnaId)
-        {
-            return " ORDER BY CASE WHEN @perData THEN " + colonnaData + " END DESC NULLS LAST, " + colonnaId;
-        }
-    }
-
-    public class ProblemaPrescrAdapter : AdapterClinico, IProblemaPrescrAdapter<Problema>
+    public class ProblemaPrescrAdapter : AdapterBase, IProblemaPrescrAdapter<Problema>
     {
         public ProblemaPrescrAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -55,7 +29,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class ProblemaBaseAdapter : AdapterClinico, IProblemaAdapter<ProblemaBase>
+    public class ProblemaBaseAdapter : AdapterBase, IProblemaAdapter<ProblemaBase>
     {
         public ProblemaBaseAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -71,7 +45,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class DescrizioniAdpater : AdapterClinico, IDescrizioniAdapter<SOVP>
+    public class DescrizioniAdpater : AdapterBase, IDescrizioniAdapter<SOVP>
     {
         public DescrizioniAdpater(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -91,7 +65,7 @@ namespace MilleBridge.Adapter
     /// Allergies and intolerances share a table; soloRilevanti keeps those in evidence, soloCodificate
     /// those that carry a code.
     /// </summary>
-    public abstract class AdapterReazioni : AdapterClinico
+    public abstract class AdapterReazioni : AdapterBase
     {
         protected AdapterReazioni(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -148,7 +122,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class MisureAdapter : AdapterClinico
+    public class MisureAdapter : AdapterBase
     {
         public MisureAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -186,7 +160,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class PressioneAdapter : AdapterClinico, IPressioneAdapter<MisurePressione>
+    public class PressioneAdapter : AdapterBase, IPressioneAdapter<MisurePressione>
     {
         public PressioneAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -206,7 +180,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class EsenzioniPrescrAdapter : AdapterClinico, IEsenzioniPrescrAdapter<Esenzione>
+    public class EsenzioniPrescrAdapter : AdapterBase, IEsenzioniPrescrAdapter<Esenzione>
     {
         public EsenzioniPrescrAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -222,7 +196,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class TerapiaAdapter : AdapterClinico, ITerapiaAdapter<Terapia>
+    public class TerapiaAdapter : AdapterBase, ITerapiaAdapter<Terapia>
     {
         public TerapiaAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -244,7 +218,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class AccertamentoPrescrAdapter : AdapterClinico, IAccertamentoPrescrAdapter<Accertamento>
+    public class AccertamentoPrescrAdapter : AdapterBase, IAccertamentoPrescrAdapter<Accertamento>
     {
         public AccertamentoPrescrAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
@@ -295,7 +269,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class VaccinoAdapter : AdapterClinico, IVaccinoAdapter<Vaccino>
+    public class VaccinoAdapter : AdapterBase, IVaccinoAdapter<Vaccino>
     {
         public VaccinoAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 

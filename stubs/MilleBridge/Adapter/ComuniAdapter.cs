@@ -7,16 +7,11 @@ using MilleBridge.Adapter.Interface;
 
 namespace MilleBridge.Adapter
 {
-    public class ComuniAdapter : IComuniAdapter<IComune>
+    public class ComuniAdapter : AdapterBase, IComuniAdapter<IComune>
     {
         private const string SELECT = "SELECT codice_istat, codice_catastale, nome, cap, provincia FROM comuni ";
 
-        private readonly Database _db;
-
-        public ComuniAdapter(Utility.DBConnectionParams backEnd)
-        {
-            _db = new Database(backEnd);
-        }
+        public ComuniAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
         public List<IComune> GetComuniFromDescrizione(string descrizione, bool esatto)
         {
@@ -26,17 +21,12 @@ namespace MilleBridge.Adapter
 
         public IComune GetComuneFromCodiceIstat(string codiceIstat)
         {
-            return Primo(_db.Select(SELECT + "WHERE codice_istat = @codice", "codice", codiceIstat));
+            return Primo(_db.Select(SELECT + "WHERE codice_istat = @codice", "codice", codiceIstat), Crea);
         }
 
         public IComune GetComuneFromCodiceCatastale(string codiceCatastale)
         {
-            return Primo(_db.Select(SELECT + "WHERE upper(codice_catastale) = upper(@codice) ORDER BY codice_istat", "codice", codiceCatastale));
-        }
-
-        private static IComune Primo(DataTable dt)
-        {
-            return dt.Rows.Count == 0 ? null : Crea(dt.Rows[0]);
+            return Primo(_db.Select(SELECT + "WHERE upper(codice_catastale) = upper(@codice) ORDER BY codice_istat", "codice", codiceCatastale), Crea);
         }
 
         private static IComune Crea(DataRow r)

@@ -5,14 +5,9 @@ using MilleBridge.Adapter.Interface;
 
 namespace MilleBridge.Adapter
 {
-    public class FarmacoAdapter : IFarmacoAdapter<Farmaco>
+    public class FarmacoAdapter : AdapterBase, IFarmacoAdapter<Farmaco>
     {
-        private readonly Database _db;
-
-        public FarmacoAdapter(Utility.DBConnectionParams backEnd)
-        {
-            _db = new Database(backEnd);
-        }
+        public FarmacoAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
         /// <summary>
         /// The drug with that Minsan code (leading zeros may be left out); null when there is none.

@@ -7,39 +7,30 @@ using MilleBridge.Adapter.Interface;
 
 namespace MilleBridge.Adapter
 {
-    public class PazienteAdapter : IPatientAdapter<IPaziente>
+    public class PazienteAdapter : AdapterBase, IPatientAdapter<IPaziente>
     {
-        private const string SELECT = "SELECT codice, pa_medi, cognome, nome, codice_fiscale, sesso, data_nascita, revocato, deceduto FROM nos_002 ";
+        private const string SELECT = "SELECT codice, pa_medi, cognome, nome, codice_fiscale, data_nascita FROM nos_002 ";
 
-        private readonly Database _db;
-
-        public PazienteAdapter(Utility.DBConnectionParams backEnd)
-        {
-            _db = new Database(backEnd);
-        }
+        public PazienteAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
         public IPaziente GetPatientFromCF(string idTitolare, string codiceFiscale)
         {
-            DataTable dt = _db.Select(SELECT + "WHERE upper(codice_fiscale) = upper(@cf) AND (@titolare = '' OR pa_medi = @titolare) ORDER BY codice",
-                "cf", codiceFiscale, "titolare", idTitolare ?? string.Empty);
-            return dt.Rows.Count == 0 ? null : Crea(dt.Rows[0]);
+            return Primo(_db.Select(SELECT + "WHERE upper(codice_fiscale) = upper(@cf) AND (@titolare = '' OR pa_medi = @titolare) ORDER BY codice",
+                "cf", codiceFiscale, "titolare", idTitolare ?? string.Empty), Crea);
         }
 
         public IPaziente GetPatientFromId(string idStr)
         {
-            DataTable dt = _db.Select(SELECT + "WHERE codice = @codice", "codice", idStr);
-            return dt.Rows.Count == 0 ? null : Crea(dt.Rows[0]);
+            return Primo(_db.Select(SELECT + "WHERE codice = @codice", "codice", idStr), Crea);
         }
 
         public List<IPaziente> SearchPatient(string nome, string cognome, int maxRows, bool escludiRevocati, bool escludiDeceduti, string titolare)
         {
             string sql = SELECT + "WHERE upper(cognome) LIKE upper(@cognome) || '%' AND upper(coalesce(nome, '')) LIKE upper(@nome) || '%' " +
                 "AND NOT (@escludiRevocati AND revocato) AND NOT (@escludiDeceduti AND deceduto) " +
-                "AND (@titolare = '' OR pa_medi = @titolare) ORDER BY cognome, nome, codice";
-            if (maxRows > 0)
-                sql += " LIMIT " + maxRows;
+                "AND (@titolare = '' OR pa_medi = @titolare) ORDER BY cognome, nome, codice LIMIT CASE WHEN @maxRows > 0 THEN @maxRows END";
             DataTable dt = _db.Select(sql, "cognome", cognome ?? string.Empty, "nome", nome ?? string.Empty,
-                "escludiRevocati", escludiRevocati, "escludiDeceduti", escludiDeceduti, "titolare", titolare ?? string.Empty);
+                "escludiRevocati", escludiRevocati, "escludiDeceduti", escludiDeceduti, "titolare", titolare ?? string.Empty, "maxRows", maxRows);
             return Database.Lista(dt, Crea);
         }
 
@@ -52,10 +43,7 @@ namespace MilleBridge.Adapter
             p.Cognome = Database.Stringa(r, "cognome");
             p.Nome = Database.Stringa(r, "nome");
             p.CodiceFiscale = Database.Stringa(r, "codice_fiscale");
-            p.Sesso = Database.Stringa(r, "sesso");
             p.DataNascita = Database.Data(r, "data_nascita");
-            p.Revocato = Database.Booleano(r, "revocato");
-            p.Deceduto = Database.Booleano(r, "deceduto");
             return p;
         }
     }

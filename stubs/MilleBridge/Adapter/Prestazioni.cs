@@ -10,7 +10,7 @@ using MilleBridge.Adapter.Interface;
 
 namespace MilleBridge.Adapter
 {
-    public class PpipPrescrAdapter : AdapterClinico, IPpipPrescrAdapter<PPIP>
+    public class PpipPrescrAdapter : AdapterBase, IPpipPrescrAdapter<PPIP>
     {
         private const string SELECT = "SELECT p.id, p.id_paziente, p.codice_pip, p.nome_prestazione, p.data_esecuzione, p.id_esecutore, p.stato, p.nota " +
             "FROM prestazioni_incentivanti p ";
@@ -22,8 +22,7 @@ namespace MilleBridge.Adapter
         /// </summary>
         public PPIP GetPpipByID(IIdMw idPaziente, string idPrestazione)
         {
-            DataTable dt = _db.Select(SELECT + "WHERE p.id = @id AND p.id_paziente = @paziente", "id", idPrestazione, "paziente", idPaziente.IdStr);
-            return dt.Rows.Count == 0 ? null : Crea(dt.Rows[0]);
+            return Primo(_db.Select(SELECT + "WHERE p.id = @id AND p.id_paziente = @paziente", "id", idPrestazione, "paziente", idPaziente.IdStr), Crea);
         }
 
         /// <summary>
@@ -75,7 +74,7 @@ namespace MilleBridge.Adapter
         }
     }
 
-    public class VisitaAdapter : AdapterClinico, IVisitaAdapter<Visita>
+    public class VisitaAdapter : AdapterBase, IVisitaAdapter<Visita>
     {
         public VisitaAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 

@@ -7,34 +7,29 @@ using MilleBridge.Adapter.Interface;
 
 namespace MilleBridge.Adapter
 {
-    public class UserAdapter : IUserAdapter<IUser>
+    public class UserAdapter : AdapterBase, IUserAdapter<IUser>
     {
         private const string SELECT = "SELECT u.id, u.username, u.password, u.password_criptata, u.password_provvisoria, u.tipo, u.contratto, " +
             "u.cognome, u.nome, u.codice_fiscale, u.partita_iva, u.codice_regione FROM utenti u ";
 
-        private readonly Database _db;
-
-        public UserAdapter(Utility.DBConnectionParams backEnd)
-        {
-            _db = new Database(backEnd);
-        }
+        public UserAdapter(Utility.DBConnectionParams backEnd) : base(backEnd) { }
 
         /// <summary>
         /// The user who signs in with that name, in any case; null when there is none.
         /// </summary>
         public IUser GetUserFromUsername(string username)
         {
-            return Primo(_db.Select(SELECT + "WHERE upper(u.username) = upper(@username)", "username", username));
+            return Primo(_db.Select(SELECT + "WHERE upper(u.username) = upper(@username)", "username", username), Crea);
         }
 
         public IUser GetUserFromCF(string codiceFiscale)
         {
-            return Primo(_db.Select(SELECT + "WHERE upper(u.codice_fiscale) = upper(@cf) ORDER BY u.id", "cf", codiceFiscale));
+            return Primo(_db.Select(SELECT + "WHERE upper(u.codice_fiscale) = upper(@cf) ORDER BY u.id", "cf", codiceFiscale), Crea);
         }
 
         public IUser GetUserFromId(string idStr)
         {
-            return Primo(_db.Select(SELECT + "WHERE u.id = @id", "id", idStr));
+            return Primo(_db.Select(SELECT + "WHERE u.id = @id", "id", idStr), Crea);
         }
 
         public List<IUser> GetTitolariACuiSonoAssociato(IdMwUser id)
@@ -47,11 +42,6 @@ namespace MilleBridge.Adapter
         {
             // The kinds have two names each (Titolare is PLSTitolare), so they are compared as values.
             return Database.Lista(_db.Select(SELECT + "ORDER BY u.id"), Crea).FindAll(u => u.Tipo == tipo);
-        }
-
-        private static IUser Primo(DataTable dt)
-        {
-            return dt.Rows.Count == 0 ? null : Crea(dt.Rows[0]);
         }
 
         private static IUser Crea(DataRow r)
