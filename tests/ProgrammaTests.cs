@@ -132,6 +132,13 @@ namespace Tests
                 Assert.Equal(80.50m, Righe(main).Single().Importo);
                 Assert.Equal("SPSGPP60A01F205A", Righe(main)[0].CfCittadino);
 
+                // A declined change shows the row again.
+                Scrivi(main, "tbImporto", "85");
+                m.Risposta = DialogResult.No;
+                Moduli.Premi(main, "btnSalva");
+                m.Risposta = DialogResult.Yes;
+                Assert.Equal(80.50m, decimal.Parse(Moduli.Leggi<TextBox>(main, "tbImporto").Text));
+
                 // A change is confirmed; a refund needs its document.
                 Scrivi(main, "tbImporto", "90");
                 Moduli.Leggi<ComboBox>(main, "cbOperazione").SelectedValue = "R";
@@ -162,6 +169,14 @@ namespace Tests
                 Scrivi(main, "tbImporto", "0");
                 Moduli.Premi(main, "btnSalva");
                 Assert.Equal("L' importo non può essere zero o negativo\n", m.Messaggi.Last());
+                // Annulla shows the row again, and closing asks nothing and keeps it.
+                Moduli.Premi(main, "btnAnnulla");
+                Assert.Equal(10m, decimal.Parse(Moduli.Leggi<TextBox>(main, "tbImporto").Text));
+                int messaggi = m.Messaggi.Count;
+                main.Close();
+                Assert.Equal(messaggi, m.Messaggi.Count);
+                main = Apri(m, "rossi", "rossi");
+                Assert.Equal(10m, Righe(main).Single().Importo);
                 Moduli.Premi(main, "btnDelAll");
                 Assert.Empty(Righe(main));
                 main.Close();

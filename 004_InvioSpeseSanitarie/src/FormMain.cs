@@ -345,6 +345,7 @@ namespace InvioSpeseSanitarie {
         private void btnAnnulla_Click(object sender, EventArgs e) {
             this.stoAnnullando = true;
             this.recordFatturaBindingSource.CancelEdit();
+            this.RileggiCampi();
             if (this.insert) {
                 // The new row is the last one: Mono's CancelEdit may keep it; elsewhere it is gone and this does nothing.
                 ((ICancelAddNew)this.recordFatturaBindingSource).CancelNew(this.recordFatturaBindingSource.Count - 1);
@@ -353,6 +354,17 @@ namespace InvioSpeseSanitarie {
             this.stoAnnullando = false;
             this.gbDetail.Enabled = (this.recordFatturaBindingSource.Current != null);
             this.AbilitaPulsanti(this.insert);
+        }
+
+        /// <summary>
+        /// Shows the current row's values again in the fields: under Mono CancelEdit does not read them back.
+        /// </summary>
+        private void RileggiCampi() {
+            foreach (Control campo in this.gbDetail.Controls) {
+                foreach (Binding binding in campo.DataBindings) {
+                    binding.ReadValue();
+                }
+            }
         }
 
         /// <summary>
@@ -423,6 +435,7 @@ namespace InvioSpeseSanitarie {
                         // swallows the validation that the cancel triggers.
                         this.stoAnnullando = true;
                         this.recordFatturaBindingSource.CancelEdit();
+                        this.RileggiCampi();
                         this.stoAnnullando = false;
                         this.gbDetail.Enabled = (this.recordFatturaBindingSource.Current != null);
                         this.AbilitaPulsanti(this.insert);
