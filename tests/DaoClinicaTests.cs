@@ -114,8 +114,8 @@ namespace Tests
             Assert.Equal(Elvetia.Sylenor.Contract.Utils.ConvertToHex("PP01"), domiciliari[0].IdPrestazioneOvisita);
             Assert.Equal("RIABILITAZIONE DOMICILIARE primo accesso", domiciliari[0].NomePrestazione + " " + domiciliari[0].Nota);
             Assert.Equal(new[] { "0000100", "0000150" }, MillepatPorting.GetListaPPIP(marzo, fineMarzo, rossi, 4, false, db).Select(p => p.Codice));
-            // The holder gets what he performed on his patients, not what another doctor did (PP06).
-            Assert.Equal(new[] { "PP01", "PP02", "PP03", "PP04", "PP05", "PP10" }, Ids(MillepatPorting.GetListaPPIPbyTitolare(marzo, fineMarzo, rossi, 4, null, null, db)));
+            // The holder gets what was performed on his patients, by him or by another doctor (PP06).
+            Assert.Equal(new[] { "PP01", "PP02", "PP03", "PP04", "PP05", "PP06", "PP10" }, Ids(MillepatPorting.GetListaPPIPbyTitolare(marzo, fineMarzo, rossi, 4, null, null, db)));
             Assert.Equal(new[] { "PP07" }, Ids(MillepatPorting.GetListaPPIPbyTitolare(marzo, fineMarzo, bianchi, 4, null, null, db)));
             Assert.Equal(new[] { "PP06", "PP07" }, Ids(MillepatPorting.GetListaPPIPbyEsecutore(marzo, fineMarzo, bianchi, 4, null, db)));
             List<Visita> adi = MillepatPorting.GetListaPPIPAdiADpAttive(marzo, fineMarzo, rossi, 0, db, new List<string> { "0000024", "0000023", "0000200" });
@@ -140,8 +140,8 @@ namespace Tests
             string id = MillepatPorting.GetListaPPIP(giugno, giugno, rossi, 4, true, db).Single().IdPrestazioneOvisita;
             string stato = "KO annullata " + Guid.NewGuid().ToString("N");
             MillepatPorting.DisattivaPPIP(new IdMwPatient("P0002"), id, stato, db);
-            // The id of another patient's service changes nothing.
-            MillepatPorting.DisattivaPPIP(esposito, id, "OK", db);
+            // The id of another patient's service changes nothing, and the caller is told.
+            Assert.ThrowsAny<Exception>(() => MillepatPorting.DisattivaPPIP(esposito, id, "OK", db));
             PPIP p = MillepatPorting.GetListaPPIP(giugno, giugno, rossi, 3, true, db).Single();
             Assert.Equal(stato, p.Stato);
             Assert.Equal("0000197 " + giugno.AddHours(10), p.Codice + " " + p.DataEffettuazione);

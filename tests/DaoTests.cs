@@ -39,6 +39,8 @@ namespace Tests
             Assert.Equal("Login Fallito", Assert.Throws<Exception>(() => MillepatPorting.Connetti("bianchi", "69078AA7FF6AE35F1B847256CC4030B9", db)).Message);
             Assert.Equal("030-123-456789", MillepatPorting.Connetti("neri", "temp1", db).CodiceStrutturaSanitaria);
             Assert.Throws<Exception>(() => MillepatPorting.Connetti("neri", "temp2", db));
+            // A provisional password is kept plain, even for a user whose passwords are hashed.
+            Assert.True(MillepatPorting.ControllaPassword(new User { Password = "temp3", PasswordCriptata = true, PasswordProvvisoria = true }, "temp3"));
             Assert.Throws<Exception>(() => MillepatPorting.Connetti("rossi", "sbagliata", db));
             Assert.Throws<Exception>(() => MillepatPorting.Connetti("nessuno", "rossi", db));
             Assert.False(MillepatPorting.Connetti("verdi", "verdi", db).IsSostitutoCensitoAsl);

@@ -54,7 +54,7 @@ namespace DAO
                     {
                         throw new Exception("Login Fallito");
                     }
-                    if (user.PasswordCriptata)
+                    if (user.PasswordCriptata && !user.PasswordProvvisoria)
                     {
                         using (MD5 md5Hash = MD5.Create())
                         {
@@ -1235,6 +1235,7 @@ namespace DAO
             catch (Exception ex)
             {
                 logger.Error(ex);
+                throw;
             }
         }
 
@@ -1454,8 +1455,6 @@ namespace DAO
                         if (string.IsNullOrEmpty(p.Stato) || p.Stato.Contains("OK"))
                             continue;
                     }
-                    if (p.Esecutore != UserIdMw.IdStr)
-                        continue;
                     lResult.Add(p);
                 }
                 return lResult;

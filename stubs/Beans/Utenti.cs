@@ -49,7 +49,7 @@ namespace Beans
         public string Username { get; set; }
 
         /// <summary>
-        /// The plain password, or its MD5 as uppercase hex when PasswordCriptata is set.
+        /// The plain password, or its MD5 as uppercase hex when PasswordCriptata is set and PasswordProvvisoria is not.
         /// </summary>
         public string Password { get; set; }
 

@@ -160,14 +160,12 @@ namespace DAO.Sylenor
                 else
                 {
                     codTipo = TipoCodice.ICD9_CM;
-                    // Unlike the Minsan path, these casts have no IsNull guard, so a DBNull in
-                    // codice_icd9_cm or nome_problema throws InvalidCastException; the allergy
-                    // loop in GetListaAllergieMillepat catches that, the intolerance-from-problem
-                    // loop does not.
-                    codiceMinsan = (String)riga["codice_icd9_cm"];
+                    if (!riga.IsNull("codice_icd9_cm"))
+                        codiceMinsan = (String)riga["codice_icd9_cm"];
                     if (!String.IsNullOrEmpty(codiceMinsan))
                         codiceMinsan = codiceMinsan.Trim();
-                    nome = (String)riga["nome_problema"];
+                    if (!riga.IsNull("nome_problema"))
+                        nome = (String)riga["nome_problema"];
                     if (!String.IsNullOrEmpty(nome))
                         nome = nome.Trim();
                 }
@@ -212,10 +210,12 @@ namespace DAO.Sylenor
             else
             {
                 codTipo = TipoCodice.ICD9_CM;
-                codiceMinsan = (String)riga["codice_icd9_cm"];
+                if (!riga.IsNull("codice_icd9_cm"))
+                    codiceMinsan = (String)riga["codice_icd9_cm"];
                 if (!String.IsNullOrEmpty(codiceMinsan))
                     codiceMinsan = codiceMinsan.Trim();
-                nome = (String)riga["nome_problema"];
+                if (!riga.IsNull("nome_problema"))
+                    nome = (String)riga["nome_problema"];
                 if (!String.IsNullOrEmpty(nome))
                     nome = nome.Trim();
 
