@@ -82,7 +82,7 @@ namespace InvioSpeseSanitarie {
         /// <summary>
         /// Splits the grid width into 26ths. Example, width 492: unit 18, so the widths are 90, 54,
         /// 36, 36 and 144, plus the fixed 40 of P.T. That leaves 492-400-5 = 87 for Importo, which
-        /// is then capped at its minimum of 70.
+        /// is never less than its minimum of 70.
         /// </summary>
         private void RidimensionaColonne() {
 
@@ -97,7 +97,7 @@ namespace InvioSpeseSanitarie {
             int w7 = pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth;
             int w8 = w - (w2 + w3 + w4 + w5 + w6 + w7) - 5;
 
-            if (w8 > importoDataGridViewTextBoxColumn.MinimumWidth) {
+            if (w8 < importoDataGridViewTextBoxColumn.MinimumWidth) {
                 w8 = importoDataGridViewTextBoxColumn.MinimumWidth;
             }
 
@@ -492,7 +492,7 @@ namespace InvioSpeseSanitarie {
             if (string.IsNullOrEmpty(numDocumento)) {
                 errori += "Il numero documento non può essere vuoto\n";
             } else {
-                System.Text.RegularExpressions.Regex regNumDoc = new System.Text.RegularExpressions.Regex(@"^[A-Za-z0-9_./\\\-]*${1,20}");
+                System.Text.RegularExpressions.Regex regNumDoc = new System.Text.RegularExpressions.Regex(@"^[A-Za-z0-9_./\\\-]{1,20}$");
                 if (!regNumDoc.Match(numDocumento).Success) {
                     errori += "Numero documento non valido\n";
                 }
@@ -504,7 +504,7 @@ namespace InvioSpeseSanitarie {
                 if (string.IsNullOrEmpty(cfCittadino)) {
                     errori += "Codice Fiscale del cittadino non può essere vuoto\n";
                 } else {
-                    System.Text.RegularExpressions.Regex regCF = new System.Text.RegularExpressions.Regex(@"[A-Z]{6}[0-9]{2}[A-Z][0-9]{2}[A-Z][A-Z0-9]{3}[A-Z]");
+                    System.Text.RegularExpressions.Regex regCF = new System.Text.RegularExpressions.Regex(@"^[A-Z]{6}[0-9]{2}[A-Z][0-9]{2}[A-Z][A-Z0-9]{3}[A-Z]$");
                     if (!regCF.Match(cfCittadino).Success) {
                         errori += "Codice Fiscale del cittadino non valido\n";
                     }
@@ -532,7 +532,7 @@ namespace InvioSpeseSanitarie {
                 if (string.IsNullOrEmpty(numDocumentoRimborso)) {
                     errori += "Il numero documento di rimborso non è valorizzato\n";
                 } else {
-                    System.Text.RegularExpressions.Regex regDocRimborso = new System.Text.RegularExpressions.Regex(@"[A-Za-z0-9_./\\\-]{1,20}");
+                    System.Text.RegularExpressions.Regex regDocRimborso = new System.Text.RegularExpressions.Regex(@"^[A-Za-z0-9_./\\\-]{1,20}$");
                     if (!regDocRimborso.Match(numDocumentoRimborso).Success) {
                         errori += "Numero documento rimborso non valido\n";
                     }

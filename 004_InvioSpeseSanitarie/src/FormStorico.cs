@@ -213,8 +213,6 @@ namespace InvioSpeseSanitarie
 					return;
 
 				var fileName = this.sfd.FileName;
-				if (File.Exists(fileName)) 
-					File.Delete(fileName);
 
 				var exeFileName = Path.Combine(Application.StartupPath, "millepat.exe");
 				if (!File.Exists(exeFileName))
@@ -231,6 +229,8 @@ namespace InvioSpeseSanitarie
 				else
 					throw new Exception("Formato sconosciuto");
 
+				if (File.Exists(fileName)) 
+					File.Delete(fileName);
 				File.WriteAllBytes(fileName, bytes);
 				NativeMethods.Apri(fileName);
 			}
