@@ -107,8 +107,8 @@ namespace Elvetia.Queue.Consumer
 
                 SetTimerInterval(DEFAULT_INTERVAL);
 
-                // Calling Start twice adds a second handler to the same timer, so each tick would
-                // run DoWork twice.
+                // The handler is removed first, so calling Start twice still runs DoWork once a tick.
+                this._timer.Tick -= new EventHandler(OnTimerEvent);
                 this._timer.Tick += new EventHandler(OnTimerEvent);
                 this._envReady = this.InitializeEnviroment();
                 if (this._envReady)
@@ -196,9 +196,10 @@ namespace Elvetia.Queue.Consumer
 
         public override void Stop()
         {
-            // The timer is disposed, so after Stop a later Start works on a disposed timer.
+            // The timer is disposed and replaced by a new one, which a later Start sets going.
             this._timer.Enabled = false;
             this._timer.Dispose();
+            this._timer = new Timer();
             this._envReady = false;
             try
             {
@@ -226,8 +227,10 @@ namespace Elvetia.Queue.Consumer
                     // tick overlaps it.
                     ScheduleNow(value);
                 }
-                catch
-                { }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex.Message, ex);
+                }
                 // Always re-enables the timer, including after Stop or before Start, so calling
                 // this outside a running plugin can start ticking.
                 this._timer.Enabled = true; // riavvia il timer
@@ -236,12 +239,14 @@ namespace Elvetia.Queue.Consumer
             {
                 try
                 {
-                    // Exceptions from a derived handler are swallowed, and the caller gets no sign
+                    // Exceptions from a derived handler are logged, and the caller gets no sign
                     // of failure.
                     this.PropertySet(name, value);
                 }
-                catch
-                { }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex.Message, ex);
+                }
             }
         }
 
