@@ -104,14 +104,14 @@ namespace DAO
         public static string DecodificaCatastaleDaIstat(string codiceIstat, Utility.DBConnectionParams backEnd)
         {
             MilleBridge.Adapter.Interface.IComuniAdapter<IComune> comuniAdapter = new MilleBridge.Adapter.ComuniAdapter(backEnd);
-            IComune comuni = comuniAdapter.GetComuneFromCodiceIstat(codiceIstat);
-            if (comuni == null)
+            IComune comune = comuniAdapter.GetComuneFromCodiceIstat(codiceIstat);
+            if (comune == null)
             {
                 return null;
             }
             else
             {
-                return comuni.CodiceCatastale;
+                return comune.CodiceCatastale;
             }
         }
         public static string DecodificaComuneDaCatastale(string codiceCatastale, Utility.DBConnectionParams backEnd)
@@ -178,12 +178,12 @@ namespace DAO
                         logger.Warn("MasterKey not found for subKey mcchn_idntfctr");
                     }
                 }
-                List<user_opzioni> userList;
+                List<user_opzioni> opzioniMasterKey;
                 using (MilleDbStorage milleDB = new MilleDbStorage(_backEnd))
                 {
-                    userList = milleDB.GetGenericUserOpzioni(" opzione = 'opzioni\\mcchn_idntfctr' and valore = '" + (specificMasterKey ?? string.Empty).Replace("'", "''") + "'");
-                    if (userList.Count == 1)
-                        specificMasterKey = userList[0].userid;
+                    opzioniMasterKey = milleDB.GetGenericUserOpzioni(" opzione = 'opzioni\\mcchn_idntfctr' and valore = '" + (specificMasterKey ?? string.Empty).Replace("'", "''") + "'");
+                    if (opzioniMasterKey.Count == 1)
+                        specificMasterKey = opzioniMasterKey[0].userid;
                     else
                         logger.Warn("Trovati più risultati per opzione = 'opzioni\\mcchn_idntfctr' and valore = " + specificMasterKey);
                 }
@@ -261,8 +261,8 @@ namespace DAO
                 {
                     using (MilleDbStorage milleDB = new MilleDbStorage(_backEnd))
                     {
-                        string application = "'" + chiave.Replace("'", "''") + "'";
-                        List<elenco_tabelle> tabellati = milleDB.GetGenericElencoTabelle("tabella = " + application);
+                        string tabellaQuotata = "'" + chiave.Replace("'", "''") + "'";
+                        List<elenco_tabelle> tabellati = milleDB.GetGenericElencoTabelle("tabella = " + tabellaQuotata);
                         if (tabellati.Count == 1)
                             result = tabellati[0].chiave1;
                         else
@@ -489,16 +489,16 @@ namespace DAO
                     case DettaglioFarmaco.GDF_D2_DESCRIZIONE:
                         if (null != f.Principio_Attivo)
                         {
-                            string _m1 = f.Principio_Attivo.Descrizione;
-                            if (!String.IsNullOrEmpty(_m1))
+                            string descrizionePrincipio = f.Principio_Attivo.Descrizione;
+                            if (!String.IsNullOrEmpty(descrizionePrincipio))
                             {
-                                int _m1_index = _m1.IndexOf('/');
-                                if (_m1_index >= 0)
+                                int indiceBarra = descrizionePrincipio.IndexOf('/');
+                                if (indiceBarra >= 0)
                                 {
-                                    result = @"ASSOCIAZIONI CON " + _m1.Substring(0, _m1_index).ToLower();
+                                    result = @"ASSOCIAZIONI CON " + descrizionePrincipio.Substring(0, indiceBarra).ToLower();
                                 }
                                 else
-                                    result = @" " + _m1;
+                                    result = @" " + descrizionePrincipio;
                             }
                         }
                         break;
@@ -515,16 +515,16 @@ namespace DAO
                                 result = Utility.GenericUtils.MinsanToBase32(279900);
                             else
                             {
-                                int min;
-                                if (int.TryParse(f.CodiceMinsan, out min))
-                                    result = Utility.GenericUtils.MinsanToBase32(min);
+                                int minsanNumerico;
+                                if (int.TryParse(f.CodiceMinsan, out minsanNumerico))
+                                    result = Utility.GenericUtils.MinsanToBase32(minsanNumerico);
                             }
                         }
                         else
                         {
-                            int min;
-                            if (int.TryParse(f.CodiceMinsan, out min))
-                                result = Utility.GenericUtils.MinsanToBase32(min);
+                            int minsanNumerico;
+                            if (int.TryParse(f.CodiceMinsan, out minsanNumerico))
+                                result = Utility.GenericUtils.MinsanToBase32(minsanNumerico);
                         }
 
                         break;
@@ -873,11 +873,11 @@ namespace DAO
             {
                 MilleBridge.Adapter.MisureAdapter misuraAdapter = new MilleBridge.Adapter.MisureAdapter(_backEnd);
                 List<Beans.BMI> entityForReturn = misuraAdapter.GetBmiByPatient(codicePaziente.IdStr, null, true);
-                foreach (Beans.BMI al in entityForReturn)
+                foreach (Beans.BMI bmi in entityForReturn)
                 {
-                    if (al.DataEsecuzione != null)
-                        if (al.DataEsecuzione.Value.Year > 1900)
-                            al.DataEsecuzione = new DateTime(al.DataEsecuzione.Value.Year, al.DataEsecuzione.Value.Month, al.DataEsecuzione.Value.Day);
+                    if (bmi.DataEsecuzione != null)
+                        if (bmi.DataEsecuzione.Value.Year > 1900)
+                            bmi.DataEsecuzione = new DateTime(bmi.DataEsecuzione.Value.Year, bmi.DataEsecuzione.Value.Month, bmi.DataEsecuzione.Value.Day);
 
                 }
                 return entityForReturn;
@@ -903,11 +903,11 @@ namespace DAO
             {
                 MilleBridge.Adapter.MisureAdapter misuraAdapter = new MilleBridge.Adapter.MisureAdapter(_backEnd);
                 List<Beans.Glicemia> entityForReturn = misuraAdapter.GetGlicemieByPatient(codicePaziente.IdStr, null, true);
-                foreach (Beans.Glicemia al in entityForReturn)
+                foreach (Beans.Glicemia glicemia in entityForReturn)
                 {
-                    if (al.DataEsecuzione != null)
-                        if (al.DataEsecuzione.Value.Year > 1900)
-                            al.DataEsecuzione = new DateTime(al.DataEsecuzione.Value.Year, al.DataEsecuzione.Value.Month, al.DataEsecuzione.Value.Day);
+                    if (glicemia.DataEsecuzione != null)
+                        if (glicemia.DataEsecuzione.Value.Year > 1900)
+                            glicemia.DataEsecuzione = new DateTime(glicemia.DataEsecuzione.Value.Year, glicemia.DataEsecuzione.Value.Month, glicemia.DataEsecuzione.Value.Day);
 
                 }
                 return entityForReturn;
@@ -1011,11 +1011,11 @@ namespace DAO
             {
                 MilleBridge.Adapter.Interface.IPressioneAdapter<MisurePressione> pressioneAdapter = new MilleBridge.Adapter.PressioneAdapter(_backEnd);
                 List<Beans.MisurePressione> entityForReturn = pressioneAdapter.GetPressioneByPatient(codicePaziente.IdStr, null, true);
-                foreach (Beans.MisurePressione al in entityForReturn)
+                foreach (Beans.MisurePressione pressione in entityForReturn)
                 {
-                    if (al.DataEsecuzione != null)
-                        if (al.DataEsecuzione.Value.Year > 1900)
-                            al.DataEsecuzione = new DateTime(al.DataEsecuzione.Value.Year, al.DataEsecuzione.Value.Month, al.DataEsecuzione.Value.Day);
+                    if (pressione.DataEsecuzione != null)
+                        if (pressione.DataEsecuzione.Value.Year > 1900)
+                            pressione.DataEsecuzione = new DateTime(pressione.DataEsecuzione.Value.Year, pressione.DataEsecuzione.Value.Month, pressione.DataEsecuzione.Value.Day);
 
                 }
                 return entityForReturn;
@@ -1069,7 +1069,7 @@ namespace DAO
                 List<Terapia> tListOutput = new List<Terapia>();
                 foreach (Terapia tr in entityForReturn)
                 {
-                    tr.RegistroAsl = get_dettaglio_farmaco(DettaglioFarmaco.GDF_FLAG_REGIONALE, tr.CodiceMinsan, user.IdStr, _backEnd) == "1" ? true : false;
+                    tr.RegistroAsl = get_dettaglio_farmaco(DettaglioFarmaco.GDF_FLAG_REGIONALE, tr.CodiceMinsan, user.IdStr, _backEnd) == "1";
                     if (!string.IsNullOrEmpty(tr.Prezzo))
                         tr.Prezzo = tr.Prezzo.Replace(",", ".");
                     if (tr.DataPrecrizione != null)
@@ -1152,9 +1152,7 @@ namespace DAO
                     entity.Nota = p.Nota;
                     entity.Tipologia = Tipologia.Riabilitazione;
 
-                    String idis = p.IdPrestazioneOvisita;
-
-                    switch (idis)
+                    switch (p.IdPrestazioneOvisita)
                     {
                         case "0000024":
                         case "0000197":
@@ -1225,12 +1223,12 @@ namespace DAO
                 logger.Debug("DAO.MillepatPorting.DisattivaPPIP");
             try
             {
-                MilleBridge.Adapter.Interface.IPpipPrescrAdapter<PPIP> Adpter = new MilleBridge.Adapter.PpipPrescrAdapter(_backEnd);
-                string ppip = Utility.GenericUtils.esa2string(IdIprestazione);
-                PPIP p = Adpter.GetPpipByID(idPaziente, ppip);
+                MilleBridge.Adapter.Interface.IPpipPrescrAdapter<PPIP> ppipAdapter = new MilleBridge.Adapter.PpipPrescrAdapter(_backEnd);
+                string idPpip = Utility.GenericUtils.esa2string(IdIprestazione);
+                PPIP p = ppipAdapter.GetPpipByID(idPaziente, idPpip);
                 p.Stato = commento;
                 List<PPIP> PpipList = new List<PPIP>() { p };
-                Adpter.Insert(PpipList, false);
+                ppipAdapter.Insert(PpipList, false);
             }
             catch (Exception ex)
             {
@@ -1254,8 +1252,7 @@ namespace DAO
                     entity.IdPrestazioneOvisita = Utils.ConvertToHex(p.Id);
                     entity.DataEffettuazione = p.DataEffettuazione;
                     entity.Tipologia = Tipologia.Riabilitazione;
-                    String idis = p.IdPrestazioneOvisita;
-                    switch (idis)
+                    switch (p.IdPrestazioneOvisita)
                     {
                         case "0000024":
                         case "0000197":
@@ -1302,12 +1299,12 @@ namespace DAO
             try
             {
                 MilleBridge.Adapter.Interface.IVaccinoAdapter<Vaccino> vaccinoAdapter = new MilleBridge.Adapter.VaccinoAdapter(_backEnd);
-                TipoEstrazioneVaccino t = TipoEstrazioneVaccino.Tutte;
+                TipoEstrazioneVaccino tipoEstrazione = TipoEstrazioneVaccino.Tutte;
                 if (Eseguite)
-                    t = TipoEstrazioneVaccino.Eseguite;
+                    tipoEstrazione = TipoEstrazioneVaccino.Eseguite;
                 else
-                    t = TipoEstrazioneVaccino.Prescritte;
-                List<Vaccino> entityForReturn = vaccinoAdapter.GetVaccinoByPatient(codicePaziente.IdStr, null, t);
+                    tipoEstrazione = TipoEstrazioneVaccino.Prescritte;
+                List<Vaccino> entityForReturn = vaccinoAdapter.GetVaccinoByPatient(codicePaziente.IdStr, null, tipoEstrazione);
                 foreach (Vaccino v in entityForReturn)
                 {
                     v.CodiceVaccino = vaccinoAdapter.GetAtc(v);
@@ -1357,20 +1354,20 @@ namespace DAO
             String categoriaRischioRegione = "";
             try
             {
-                DataTable dtIin = GetTranscode("");
-                if (dtIin != null && !string.IsNullOrEmpty(codiceRegione) && !string.IsNullOrEmpty(v.CodiceCatRischio))
+                DataTable transcode = GetTranscode("");
+                if (transcode != null && !string.IsNullOrEmpty(codiceRegione) && !string.IsNullOrEmpty(v.CodiceCatRischio))
                 {
                     string strTipoCod = "RIS_VAC" + codiceRegione;
                     string codiceMW = v.CodiceCatRischio;
-                    DataRow[] dataRows = dtIin.Select("TIPO_COD = '" + strTipoCod.Replace("'", "''") + "' AND CODICE_MW = '" + codiceMW.Replace("'", "''") + "'");
+                    DataRow[] dataRows = transcode.Select("TIPO_COD = '" + strTipoCod.Replace("'", "''") + "' AND CODICE_MW = '" + codiceMW.Replace("'", "''") + "'");
 
                     if (dataRows != null)
                     {
                         if (dataRows.Length > 0)
                             categoriaRischioRegione = dataRows[0]["CODICE_ES"].ToString();
                     }
-                    dtIin.Clear();
-                    dtIin = null;
+                    transcode.Clear();
+                    transcode = null;
                 }
             }
             catch (Exception ex)
@@ -1396,9 +1393,9 @@ namespace DAO
                 logger.Debug("DAO.MillepatPorting.GetListaPPIPbyEsecutore(DateTime DataDa, DateTime DataA, IdMwUser UserIdMw, int extract_opt, bool domiciliari)");
             try
             {
-                List<Beans.PPIP> ALL = GetListaPPIPbyEsecutore(DataDa, DataA, UserIdMw, extract_opt, null, tipoPPIP, _backEnd);
+                List<Beans.PPIP> tutti = GetListaPPIPbyEsecutore(DataDa, DataA, UserIdMw, extract_opt, null, tipoPPIP, _backEnd);
                 List<Beans.PPIP> lResult = new List<Beans.PPIP>();
-                foreach (Beans.PPIP p in ALL)
+                foreach (Beans.PPIP p in tutti)
                 {
                     if (p.Esecutore != UserIdMw.IdStr)
                         continue;
@@ -1432,8 +1429,8 @@ namespace DAO
             {
                 MilleBridge.Adapter.Interface.IPpipPrescrAdapter<PPIP> ppipAdapter = new MilleBridge.Adapter.PpipPrescrAdapter(_backEnd);
                 List<Beans.PPIP> lResult = new List<Beans.PPIP>();
-                List<Beans.PPIP> All = ppipAdapter.GetPpip(null, UserIdMw.IdStr, null, DataDa, DataA, filtro,tipoPPIP);
-                foreach (Beans.PPIP p in All)
+                List<Beans.PPIP> tutti = ppipAdapter.GetPpip(null, UserIdMw.IdStr, null, DataDa, DataA, filtro,tipoPPIP);
+                foreach (Beans.PPIP p in tutti)
                 {
                     if (extract_opt == 0)
                     {
@@ -1617,16 +1614,16 @@ namespace DAO
             entityForReturn.RemoveAll(x => x.IdPrestazioneOvisita == "av");
             foreach (Visita v in entityForReturn)
             {
-                String idis = v.IdPrestazioneOvisita;
-                if ("ad".Equals(idis))
+                String idPrestazione = v.IdPrestazioneOvisita;
+                if ("ad".Equals(idPrestazione))
                     v.Tipologia = Tipologia.Dietetica;
-                if ("dd".Equals(idis))
+                if ("dd".Equals(idPrestazione))
                     v.Tipologia = Tipologia.Cardiologica;
-                if ("td".Equals(idis))
+                if ("td".Equals(idPrestazione))
                     v.Tipologia = Tipologia.Oncologica;
-                if ("ai".Equals(idis))
+                if ("ai".Equals(idPrestazione))
                     v.Tipologia = Tipologia.Oncologica;
-                if (string.IsNullOrEmpty(idis))
+                if (string.IsNullOrEmpty(idPrestazione))
                     v.Tipologia = Tipologia.Oncologica;
             }
             return entityForReturn;
@@ -1644,10 +1641,8 @@ namespace DAO
         /// <returns></returns>
         public static string GetIdTitolareFromIdPaziente(Beans.Interface.IIdMw id, Utility.DBConnectionParams backEnd)
         {
-            string idTitolare = "";
             Paziente p = GetPaziente(id, backEnd);
-            idTitolare = p.IDTitolare.IdEsa;
-            return idTitolare;
+            return p.IDTitolare.IdEsa;
         }
         #endregion
 

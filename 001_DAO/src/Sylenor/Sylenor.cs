@@ -64,28 +64,28 @@ namespace DAO.Sylenor
 
         private String DataRow_Value_S(DataRow dr, String name)
         {
-            object i = DataRow_Value(dr, name);
+            object valore = DataRow_Value(dr, name);
             // A DBNull or missing value becomes an empty string; a non-string value throws
             // InvalidCastException.
-            return i == null ? String.Empty : (String)i;
+            return valore == null ? String.Empty : (String)valore;
         }
         private int DataRow_Value_I(DataRow dr, String name)
         {
-            object i = DataRow_Value(dr, name);
-            if (i == null) return 0;
+            object valore = DataRow_Value(dr, name);
+            if (valore == null) return 0;
             try
             {
                 // A value that cannot be converted, for example a non-numeric string, yields 0,
                 // the same as null, so the caller cannot tell these cases apart.
-                return Convert.ToInt32(i);
+                return Convert.ToInt32(valore);
             }
             catch (Exception) { return 0; }
         }
         private bool DataRow_Value_B(DataRow dr, String name)
         {
-            object i = DataRow_Value(dr, name);
+            object valore = DataRow_Value(dr, name);
             // Null means false; a non-boolean value throws.
-            return i != null && (bool)i;
+            return valore != null && (bool)valore;
         }
 
         private string GetValueFromRow(DataRow riga, string field)
@@ -117,26 +117,26 @@ namespace DAO.Sylenor
             String id = null;
             // The new pressure dataset is created under the patient's IdEsa; each attribute is
             // written only when present, and nothing is persisted until Aggiorna runs.
-            String param = this.millepat.NewObject("i_hl_dataset", "pressione");
+            String handle = this.millepat.NewObject("i_hl_dataset", "pressione");
             String filters = idPaziente.IdEsa + "|";
-            id = this.millepat.CaricaNuovo(param, filters);
+            id = this.millepat.CaricaNuovo(handle, filters);
 
             // The execution date is written as yyyy-MM-dd, the same format the readers in this
             // file parse.
-            if (press.DataEsecuzione.HasValue) this.millepat.ScriviAttributo(param, "data_esecuzione", press.DataEsecuzione.Value.ToString("yyyy-MM-dd"));
-            if (!String.IsNullOrEmpty(press.Massima)) this.millepat.ScriviAttributo(param, "pressione_massima", press.Massima);
-            if (!String.IsNullOrEmpty(press.Minima)) this.millepat.ScriviAttributo(param, "pressione_minima", press.Minima);
-            if (!String.IsNullOrEmpty(press.FrequenzaCardiaca)) this.millepat.ScriviAttributo(param, "frequenza_cardiaca", press.FrequenzaCardiaca);
-            if (!String.IsNullOrEmpty(press.Nota)) this.millepat.ScriviAttributo(param, "breve_nota_pressione", press.Nota);
+            if (press.DataEsecuzione.HasValue) this.millepat.ScriviAttributo(handle, "data_esecuzione", press.DataEsecuzione.Value.ToString("yyyy-MM-dd"));
+            if (!String.IsNullOrEmpty(press.Massima)) this.millepat.ScriviAttributo(handle, "pressione_massima", press.Massima);
+            if (!String.IsNullOrEmpty(press.Minima)) this.millepat.ScriviAttributo(handle, "pressione_minima", press.Minima);
+            if (!String.IsNullOrEmpty(press.FrequenzaCardiaca)) this.millepat.ScriviAttributo(handle, "frequenza_cardiaca", press.FrequenzaCardiaca);
+            if (!String.IsNullOrEmpty(press.Nota)) this.millepat.ScriviAttributo(handle, "breve_nota_pressione", press.Nota);
 
-            this.millepat.Aggiorna(param);
+            this.millepat.Aggiorna(handle);
 
             return id;
         }
 
         private Allergia CreaAllergiaMillepat(DataRow riga, bool isIntolleranza, bool isIntolleranzaDaProblema)
         {
-            String codiceMinsan = null;
+            String codice = null;
             TipoCodice codTipo;
             String nome = null;
 
@@ -149,9 +149,9 @@ namespace DAO.Sylenor
                 {
                     codTipo = TipoCodice.Minsan;
                     if (!riga.IsNull("codice_minsan"))
-                        codiceMinsan = (String)riga["codice_minsan"];
-                    if (!String.IsNullOrEmpty(codiceMinsan))
-                        codiceMinsan = codiceMinsan.Trim();
+                        codice = (String)riga["codice_minsan"];
+                    if (!String.IsNullOrEmpty(codice))
+                        codice = codice.Trim();
                     if (!riga.IsNull("nome_intolleranza"))
                         nome = (String)riga["nome_intolleranza"];
                     if (!String.IsNullOrEmpty(nome))
@@ -161,9 +161,9 @@ namespace DAO.Sylenor
                 {
                     codTipo = TipoCodice.ICD9_CM;
                     if (!riga.IsNull("codice_icd9_cm"))
-                        codiceMinsan = (String)riga["codice_icd9_cm"];
-                    if (!String.IsNullOrEmpty(codiceMinsan))
-                        codiceMinsan = codiceMinsan.Trim();
+                        codice = (String)riga["codice_icd9_cm"];
+                    if (!String.IsNullOrEmpty(codice))
+                        codice = codice.Trim();
                     if (!riga.IsNull("nome_problema"))
                         nome = (String)riga["nome_problema"];
                     if (!String.IsNullOrEmpty(nome))
@@ -172,7 +172,7 @@ namespace DAO.Sylenor
 
                 // A row with neither a code nor a name carries nothing displayable and is dropped;
                 // returning null is the signal callers use to skip it.
-                if (String.IsNullOrEmpty(codiceMinsan) && String.IsNullOrEmpty(nome))
+                if (String.IsNullOrEmpty(codice) && String.IsNullOrEmpty(nome))
                 {
                     return null;
                 }
@@ -203,7 +203,7 @@ namespace DAO.Sylenor
                 if (!riga.IsNull("breve_nota_intolleranza"))
                     allergia.Reazione = (String)riga["breve_nota_intolleranza"];
 
-                allergia.Codice = codiceMinsan;
+                allergia.Codice = codice;
 
                 return allergia;
             }
@@ -211,15 +211,15 @@ namespace DAO.Sylenor
             {
                 codTipo = TipoCodice.ICD9_CM;
                 if (!riga.IsNull("codice_icd9_cm"))
-                    codiceMinsan = (String)riga["codice_icd9_cm"];
-                if (!String.IsNullOrEmpty(codiceMinsan))
-                    codiceMinsan = codiceMinsan.Trim();
+                    codice = (String)riga["codice_icd9_cm"];
+                if (!String.IsNullOrEmpty(codice))
+                    codice = codice.Trim();
                 if (!riga.IsNull("nome_problema"))
                     nome = (String)riga["nome_problema"];
                 if (!String.IsNullOrEmpty(nome))
                     nome = nome.Trim();
 
-                if (String.IsNullOrEmpty(codiceMinsan) && String.IsNullOrEmpty(nome))
+                if (String.IsNullOrEmpty(codice) && String.IsNullOrEmpty(nome))
                 {
                     return null;
                 }
@@ -241,7 +241,7 @@ namespace DAO.Sylenor
                 allergia.Nome = nome;
                 allergia.DataRegistrazione = null;
                 allergia.Reazione = null;
-                allergia.Codice = codiceMinsan;
+                allergia.Codice = codice;
 
                 return allergia;
             }
@@ -520,12 +520,12 @@ namespace DAO.Sylenor
         {
             String filtro = "codice=%|titolare=" + userIdMw.IdEsa + "|dalla_data=" + dataDa.ToString("yyyy-MM-dd") + "|alla_data=" + dataA.ToString("yyyy-MM-dd");
             String[] nomicolonne = { "data_esecuzione", "codice_mw_tipo_pip", "id_paziente_mw", "codice_mw_pip", "nome_prestazione", "id_prestazione_mw", "pip_addenda_asl" };
-            String[] strings = new String[] { "codice_mw_tipo_pip", "|codice_mw_pip" };
+            String[] attributiFiltro = new String[] { "codice_mw_tipo_pip", "|codice_mw_pip" };
             // The two arrays pair up: tipo pip must be "P" and codice pip must be one of the nine
             // listed codes; the leading "|" on the second column name is passed to LeggiDataTable
             // as it stands.
-            String[] definitions = new String[] { "P", "0000024|0000023|0000195|0000196|0000197|0000198|0000199|0000200|0000201" };
-            DataTable dt = this.millepat.LeggiDataTable("prestazione_incentivante", filtro, nomicolonne, strings, definitions);
+            String[] valoriFiltro = new String[] { "P", "0000024|0000023|0000195|0000196|0000197|0000198|0000199|0000200|0000201" };
+            DataTable dt = this.millepat.LeggiDataTable("prestazione_incentivante", filtro, nomicolonne, attributiFiltro, valoriFiltro);
             List<Visita> lista = new List<Visita>();
             foreach (DataRow r in dt.Rows)
             {
@@ -609,9 +609,9 @@ namespace DAO.Sylenor
             // disjoint sets.
             if (domiciliari)
             {
-                string[] strings = new string[] { "codice_mw_tipo_pip", "|codice_mw_pip" };
-                string[] definitions = new string[] { "P", "0000024|0000023|0000195|0000196|0000197|0000198|0000199|0000200|0000201" };
-                dt = this.millepat.LeggiDataTable("prestazione_incentivante", filtro, nomicolonne, strings, definitions);
+                string[] attributiFiltro = new string[] { "codice_mw_tipo_pip", "|codice_mw_pip" };
+                string[] valoriFiltro = new string[] { "P", "0000024|0000023|0000195|0000196|0000197|0000198|0000199|0000200|0000201" };
+                dt = this.millepat.LeggiDataTable("prestazione_incentivante", filtro, nomicolonne, attributiFiltro, valoriFiltro);
             }
             else
                 dt = this.millepat.LeggiDataTable("prestazione_incentivante", filtro, nomicolonne);
@@ -734,8 +734,8 @@ namespace DAO.Sylenor
             // Allergies are collected in a fixed order: intolerances from problems, then drug
             // intolerances, then allergy problems. Rows CreaAllergiaMillepat rejects are skipped
             // in each pass.
-            DataTable table = this.LeggiDataTable("problema", query, colonne);
-            foreach (DataRow r in table.Rows)
+            DataTable dtIntolleranzeProblema = this.LeggiDataTable("problema", query, colonne);
+            foreach (DataRow r in dtIntolleranzeProblema.Rows)
             {
                 //Intolleranze da Problema
                 Allergia a = CreaAllergiaMillepat(r, true, true);
@@ -751,9 +751,9 @@ namespace DAO.Sylenor
             query = "codice=" + idPaziente.IdEsa;
             if (soloEvidenze)
                 query += "|filtro_solo_evidenze";
-            String[] colonne2 = { "id_intolleranza_mw", "codice_minsan", "nome_intolleranza", "data_registrazione", "breve_nota_intolleranza" };
-            DataTable table2 = this.LeggiDataTable("intolleranza_da_farmaco", query, colonne2);
-            foreach (DataRow r in table2.Rows)
+            String[] colonneIntolleranze = { "id_intolleranza_mw", "codice_minsan", "nome_intolleranza", "data_registrazione", "breve_nota_intolleranza" };
+            DataTable dtIntolleranzeFarmaco = this.LeggiDataTable("intolleranza_da_farmaco", query, colonneIntolleranze);
+            foreach (DataRow r in dtIntolleranzeFarmaco.Rows)
             {
                 //Intolleranze da Farmaco
                 Allergia a = CreaAllergiaMillepat(r, true, false);
@@ -770,8 +770,8 @@ namespace DAO.Sylenor
             if (soloEvidenze)
                 query += "|filtro_solo_evidenze";
 
-            DataTable table3 = this.LeggiDataTable("problema", query, colonne);
-            foreach (DataRow r in table3.Rows)
+            DataTable dtAllergie = this.LeggiDataTable("problema", query, colonne);
+            foreach (DataRow r in dtAllergie.Rows)
             {
                 //Allergie
                 try
