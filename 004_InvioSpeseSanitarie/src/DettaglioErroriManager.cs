@@ -31,7 +31,7 @@ namespace InvioSpeseSanitarie
             // These settings are process-wide on ServicePointManager, so they affect every HTTPS
             // call the application makes, not only this one. Server certificates are accepted only
             // when there is no SSL policy error.
-            ServicePointManager.ServerCertificateValidationCallback = (e, m, aa, ab) => ab == SslPolicyErrors.None;
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             DettaglioErrori730Service ws = new DettaglioErrori730Service();

@@ -31,7 +31,7 @@ namespace InvioSpeseSanitarie
 
             // Overwrites the process-wide validation callback and protocol set, so changing it
             // here also changes it for every other HTTPS caller.
-            ServicePointManager.ServerCertificateValidationCallback = (e, m, aa, ab) => ab == SslPolicyErrors.None;
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             EsitoInvioDatiReference.EsitoInvioDatiSpesa730Service ws = new EsitoInvioDatiReference.EsitoInvioDatiSpesa730Service();
             ws.Url = _url;
@@ -82,9 +82,9 @@ namespace InvioSpeseSanitarie
             // no null check, so an empty range relies on the service returning an empty array.
             if (res.esitoChiamata != "0")
             {
-                foreach (EsitoInvioDatiReference.dettaglioEsitoNegativo descrizione in res.esitiNegativi)
+                foreach (EsitoInvioDatiReference.dettaglioEsitoNegativo esitoNegativo in res.esitiNegativi)
                 {
-                    error += descrizione.descrizione + "\n";
+                    error += esitoNegativo.descrizione + "\n";
                 }
                 logger.Error(string.Format("Chiamata con errori. Esito: {0} - Descrizione: {1}", res.esitoChiamata, error));
                 throw new Exception(error);
@@ -96,16 +96,16 @@ namespace InvioSpeseSanitarie
             // proxy types.
             foreach (EsitoInvioDatiReference.dettaglioEsitoPositivo esito in res.esitiPositivi)
             {
-                EsitoInvio e = new EsitoInvio();
-                e.Protocollo = esito.protocollo;
-                e.DataInvio = esito.dataInvio;
-                e.Stato = esito.stato;
-                e.Descrizione = esito.descrizione;
-                e.Inviati = esito.nInviati;
-                e.Accolti = esito.nAccolti;
-                e.Warnings = esito.nWarnings;
-                e.Errori = esito.nErrori;
-                list.Add(e);
+                EsitoInvio esitoInvio = new EsitoInvio();
+                esitoInvio.Protocollo = esito.protocollo;
+                esitoInvio.DataInvio = esito.dataInvio;
+                esitoInvio.Stato = esito.stato;
+                esitoInvio.Descrizione = esito.descrizione;
+                esitoInvio.Inviati = esito.nInviati;
+                esitoInvio.Accolti = esito.nAccolti;
+                esitoInvio.Warnings = esito.nWarnings;
+                esitoInvio.Errori = esito.nErrori;
+                list.Add(esitoInvio);
             }
 
             return list;

@@ -39,7 +39,7 @@ namespace InvioSpeseSanitarie {
             this.TipoSpesa = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.cfCittadinoDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.importoDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.pagamentoTracciatoDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewCheckBoxColumn();
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.recordFatturaBindingSource = new System.Windows.Forms.BindingSource(this.components);
             this.btnAdd = new System.Windows.Forms.Button();
             this.btnDel = new System.Windows.Forms.Button();
@@ -296,7 +296,7 @@ namespace InvioSpeseSanitarie {
             this.TipoSpesa,
             this.cfCittadinoDataGridViewTextBoxColumn,
             this.importoDataGridViewTextBoxColumn,
-            this.pagamentoTracciatoDataGridViewTextBoxColumn});
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn});
             this.dgDati.DataSource = this.recordFatturaBindingSource;
             dataGridViewCellStyle1.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleLeft;
             dataGridViewCellStyle1.BackColor = System.Drawing.SystemColors.Window;
@@ -371,13 +371,13 @@ namespace InvioSpeseSanitarie {
             this.importoDataGridViewTextBoxColumn.Name = "importoDataGridViewTextBoxColumn";
             this.importoDataGridViewTextBoxColumn.Width = 70;
             // 
-            // pagamentoTracciatoDataGridViewTextBoxColumn
+            // pagamentoTracciatoDataGridViewCheckBoxColumn
             // 
-            this.pagamentoTracciatoDataGridViewTextBoxColumn.DataPropertyName = "PagamentoTracciato";
-            this.pagamentoTracciatoDataGridViewTextBoxColumn.HeaderText = "P.T.";
-            this.pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth = 40;
-            this.pagamentoTracciatoDataGridViewTextBoxColumn.Name = "pagamentoTracciatoDataGridViewTextBoxColumn";
-            this.pagamentoTracciatoDataGridViewTextBoxColumn.Width = 40;
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn.DataPropertyName = "PagamentoTracciato";
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn.HeaderText = "P.T.";
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn.MinimumWidth = 40;
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn.Name = "pagamentoTracciatoDataGridViewCheckBoxColumn";
+            this.pagamentoTracciatoDataGridViewCheckBoxColumn.Width = 40;
             // 
             // recordFatturaBindingSource
             // 
@@ -931,7 +931,7 @@ namespace InvioSpeseSanitarie {
         private System.Windows.Forms.DataGridViewTextBoxColumn TipoSpesa;
         private System.Windows.Forms.DataGridViewTextBoxColumn cfCittadinoDataGridViewTextBoxColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn importoDataGridViewTextBoxColumn;
-        private System.Windows.Forms.DataGridViewCheckBoxColumn pagamentoTracciatoDataGridViewTextBoxColumn;
+        private System.Windows.Forms.DataGridViewCheckBoxColumn pagamentoTracciatoDataGridViewCheckBoxColumn;
         private System.Windows.Forms.CheckBox cbConsenso730;
         private System.Windows.Forms.CheckBox cbBollo;
         private System.Windows.Forms.ComboBox cbTipoIVA;

@@ -88,28 +88,28 @@ namespace InvioSpeseSanitarie {
 
             int w = this.dgDati.Size.Width;
 
-            int w01 = w / 26;
-            int w2 = w01 * 5;
-            int w3 = w01 * 3;
-            int w4 = w01 * 2;
-            int w5 = w01 * 2;
-            int w6 = w01 * 8;
-            int w7 = pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth;
-            int w8 = w - (w2 + w3 + w4 + w5 + w6 + w7) - 5;
+            int unita = w / 26;
+            int wEmissione = unita * 5;
+            int wDocumento = unita * 3;
+            int wOperazione = unita * 2;
+            int wTipo = unita * 2;
+            int wCittadino = unita * 8;
+            int wPagamentoTracciato = pagamentoTracciatoDataGridViewCheckBoxColumn.MinimumWidth;
+            int wImporto = w - (wEmissione + wDocumento + wOperazione + wTipo + wCittadino + wPagamentoTracciato) - 5;
 
-            if (w8 < importoDataGridViewTextBoxColumn.MinimumWidth) {
-                w8 = importoDataGridViewTextBoxColumn.MinimumWidth;
+            if (wImporto < importoDataGridViewTextBoxColumn.MinimumWidth) {
+                wImporto = importoDataGridViewTextBoxColumn.MinimumWidth;
             }
 
             // Column indexes follow the order set in InitializeComponent: Emissione, Documento,
             // Op., Tipo, Cittadino, Importo, P.T.
-            this.dgDati.Columns[0].Width = w2;
-            this.dgDati.Columns[1].Width = w3;
-            this.dgDati.Columns[2].Width = w4;
-            this.dgDati.Columns[3].Width = w5;
-            this.dgDati.Columns[4].Width = w6;
-            this.dgDati.Columns[5].Width = w8;
-            this.dgDati.Columns[6].Width = w7;
+            this.dgDati.Columns[0].Width = wEmissione;
+            this.dgDati.Columns[1].Width = wDocumento;
+            this.dgDati.Columns[2].Width = wOperazione;
+            this.dgDati.Columns[3].Width = wTipo;
+            this.dgDati.Columns[4].Width = wCittadino;
+            this.dgDati.Columns[5].Width = wImporto;
+            this.dgDati.Columns[6].Width = wPagamentoTracciato;
         }
 
         public FormMain() {
@@ -387,7 +387,7 @@ namespace InvioSpeseSanitarie {
             string numDocumento = this.tbNumDocumento.Text;
             // Empty text becomes null so that it compares equal to a record whose CfCittadino is
             // empty or null.
-            string cfCittadino = string.IsNullOrEmpty(this.tbCfCittadino.Text) ? null : this.tbCfCittadino.Text; ;
+            string cfCittadino = string.IsNullOrEmpty(this.tbCfCittadino.Text) ? null : this.tbCfCittadino.Text;
             DateTime dataEmissione = this.dpEmissione.Value;
             DateTime dataPagamento = this.dpPagamento.Value;
             string operazione = Convert.ToString(this.cbOperazione.SelectedValue);
@@ -842,7 +842,7 @@ namespace InvioSpeseSanitarie {
             }
 
             foreach (Dati.RecordFattura datoNew in datiNew) {
-                List<Dati.RecordFattura> rec = dati.FindAll(delegate (Dati.RecordFattura value) {
+                List<Dati.RecordFattura> recordUguali = dati.FindAll(delegate (Dati.RecordFattura value) {
                     if (value.DataEmissione.Year != datoNew.DataEmissione.Year) {
                         return false;
                     }
@@ -872,13 +872,13 @@ namespace InvioSpeseSanitarie {
 
                 // Example: an imported row dated the same day, with the same tax code, operation
                 // "I" and number "12" as an existing row is not appended here.
-                if (rec.Count == 0) {
+                if (recordUguali.Count == 0) {
                     // caso non ci siano entry uguali alla riga corrente ==> la aggiungo
                     mergedDati.Add(datoNew);
                 } else {
 
                     // caso in cui ci siano entry simili ==> verifico l'importo
-                    List<Dati.RecordFattura> recordSimile = rec.FindAll(delegate (Dati.RecordFattura value) {
+                    List<Dati.RecordFattura> recordSimile = recordUguali.FindAll(delegate (Dati.RecordFattura value) {
                         if (value.Importo == datoNew.Importo) {
                             return false;
                         }
@@ -1050,8 +1050,7 @@ namespace InvioSpeseSanitarie {
 
             // A current row that fails validation cancels the close. FormClosed then saves only
             // what passed.
-            Dati.RecordFattura recordFattura = (Dati.RecordFattura)this.recordFatturaBindingSource.Current;
-            if (recordFattura == null) {
+            if (this.recordFatturaBindingSource.Current == null) {
                 return;
             }
 
@@ -1240,15 +1239,14 @@ namespace InvioSpeseSanitarie {
         }
 
         private void btnLocalStory_Click(object sender, EventArgs e) {
-            FormStorico frmEsito = new FormStorico(this.sylenor, ((Beans.IPdsUser)sylenor.User).CodiceFiscale);
-            frmEsito.OnRecordDaCancellare += storico_OnRecordDaCancellare;
-            frmEsito.ShowDialog();
+            FormStorico frmStorico = new FormStorico(this.sylenor, ((Beans.IPdsUser)sylenor.User).CodiceFiscale);
+            frmStorico.OnRecordDaCancellare += storico_OnRecordDaCancellare;
+            frmStorico.ShowDialog();
         }
 
 
         private void cbConsenso730_CheckStateChanged(object sender, EventArgs e) {
-            bool checkState = (this.cbConsenso730.CheckState == CheckState.Checked);
-            this.AbilitaCF(checkState);
+            this.AbilitaCF(this.cbConsenso730.CheckState == CheckState.Checked);
         }
 
         private void AbilitaCF(bool consenso) {

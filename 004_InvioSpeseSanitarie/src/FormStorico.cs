@@ -22,7 +22,7 @@ namespace InvioSpeseSanitarie
 			// Two columns get a fixed 148, the traced-payment column 40, the cancel button 30, and the other
 			// widths are 16 units of what is left beside the vertical scroll bar, 35 at least (the columns' minimum
 			// widths). The indexes follow the order in which the columns are added.
-			var w = Math.Max(35, (this.dgStoria.ClientSize.Width - SystemInformation.VerticalScrollBarWidth - 148 - 148 - this.pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth - 30) / 16);
+			var w = Math.Max(35, (this.dgStoria.ClientSize.Width - SystemInformation.VerticalScrollBarWidth - 148 - 148 - this.pagamentoTracciatoDataGridViewCheckBoxColumn.MinimumWidth - 30) / 16);
 
 			this.dgStoria.Columns[0].Width = w*2;
 			this.dgStoria.Columns[1].Width = w*2;
@@ -31,7 +31,7 @@ namespace InvioSpeseSanitarie
 			this.dgStoria.Columns[4].Width = w;
 			this.dgStoria.Columns[5].Width = 148;
 			this.dgStoria.Columns[6].Width = w * 2;
-			this.dgStoria.Columns[7].Width = this.pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth;
+			this.dgStoria.Columns[7].Width = this.pagamentoTracciatoDataGridViewCheckBoxColumn.MinimumWidth;
 			this.dgStoria.Columns[8].Width = w * 2;
 			this.dgStoria.Columns[9].Width = w * 2;
 			this.dgStoria.Columns[10].Width = 148;
@@ -88,7 +88,6 @@ namespace InvioSpeseSanitarie
 			var currentCursor = Cursor.Current;
 			try
 			{
-				currentCursor = Cursor.Current;
 				Cursor.Current = Cursors.WaitCursor;
 				this.btnSalva.Enabled = false;
 				this.btnSearch.Enabled = false;
@@ -126,14 +125,14 @@ namespace InvioSpeseSanitarie
 
 			DateTime dataDa = dpDataDa.Value;
 			DateTime dataA = dpDataA.Value;
-			List<RecordFattura> ls = new List<RecordFattura>();
+			List<RecordFattura> storico = new List<RecordFattura>();
 			String storicoDir = Path.Combine(Application.StartupPath, "Storico730");
 			// With no archive folder there is nothing to list, so the folder is created and an
 			// empty list is returned.
 			if (!Directory.Exists(storicoDir))
 			{
 				Directory.CreateDirectory(storicoDir);
-				return ls;
+				return storico;
 			}
 			
 			String mask = codiceFiscale + "_*.csv";
@@ -162,15 +161,15 @@ namespace InvioSpeseSanitarie
 
 				String protocollo = fileNameParts[2].Replace(".csv", "");
 				
-				List<RecordFattura> tmp = InvioSpeseManager.ImportFileCsv(File.ReadAllLines(file), false);
-				foreach (RecordFattura recordFattura in tmp)
+				List<RecordFattura> recordFile = InvioSpeseManager.ImportFileCsv(File.ReadAllLines(file), false);
+				foreach (RecordFattura recordFattura in recordFile)
 				{
 					recordFattura.Protocollo = protocollo;
 					recordFattura.Invio = dataInvio;
 				}
-				ls.AddRange(tmp);
+				storico.AddRange(recordFile);
 			}
-			return ls;
+			return storico;
 		}
 
 		private void FormStorico_Shown(object sender, EventArgs e)
@@ -193,7 +192,6 @@ namespace InvioSpeseSanitarie
 			var currentCursor = Cursor.Current;
 			try
 			{
-				currentCursor = Cursor.Current;
 				Cursor.Current = Cursors.WaitCursor;
 				this.btnSalva.Enabled = false;
 				this.btnSearch.Enabled = false;
@@ -279,7 +277,7 @@ namespace InvioSpeseSanitarie
 			this.TipoSpesa = new DataGridViewTextBoxColumn();
 			this.cfCittadinoDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
 			this.importoDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
-			this.pagamentoTracciatoDataGridViewTextBoxColumn = new DataGridViewCheckBoxColumn();
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn = new DataGridViewCheckBoxColumn();
 			this.numDocumentoRimborsoDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
 			this.dataEmissioneRimborsoDataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
 			this.Protocollo = new DataGridViewTextBoxColumn();
@@ -304,7 +302,7 @@ namespace InvioSpeseSanitarie
 				this.TipoSpesa,
 				this.cfCittadinoDataGridViewTextBoxColumn,
 				this.importoDataGridViewTextBoxColumn,
-				this.pagamentoTracciatoDataGridViewTextBoxColumn,
+				this.pagamentoTracciatoDataGridViewCheckBoxColumn,
 				this.numDocumentoRimborsoDataGridViewTextBoxColumn,
 				this.dataEmissioneRimborsoDataGridViewTextBoxColumn,
 				this.Protocollo,
@@ -458,14 +456,14 @@ namespace InvioSpeseSanitarie
 			this.importoDataGridViewTextBoxColumn.ReadOnly = true;
 			this.importoDataGridViewTextBoxColumn.Width = 70;
 			// 
-			// pagamentoTracciatoDataGridViewTextBoxColumn
+			// pagamentoTracciatoDataGridViewCheckBoxColumn
 			// 
-			this.pagamentoTracciatoDataGridViewTextBoxColumn.DataPropertyName = "PagamentoTracciato";
-			this.pagamentoTracciatoDataGridViewTextBoxColumn.HeaderText = "P.T.";
-			this.pagamentoTracciatoDataGridViewTextBoxColumn.MinimumWidth = 40;
-			this.pagamentoTracciatoDataGridViewTextBoxColumn.Name = "pagamentoTracciatoDataGridViewTextBoxColumn";
-			this.pagamentoTracciatoDataGridViewTextBoxColumn.ReadOnly = true;
-			this.pagamentoTracciatoDataGridViewTextBoxColumn.Width = 40;
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn.DataPropertyName = "PagamentoTracciato";
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn.HeaderText = "P.T.";
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn.MinimumWidth = 40;
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn.Name = "pagamentoTracciatoDataGridViewCheckBoxColumn";
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn.ReadOnly = true;
+			this.pagamentoTracciatoDataGridViewCheckBoxColumn.Width = 40;
 			// 
 			// numDocumentoRimborsoDataGridViewTextBoxColumn
 			// 
@@ -557,7 +555,7 @@ namespace InvioSpeseSanitarie
 		private DataGridViewTextBoxColumn TipoSpesa;
 		private DataGridViewTextBoxColumn cfCittadinoDataGridViewTextBoxColumn;
 		private DataGridViewTextBoxColumn importoDataGridViewTextBoxColumn;
-		private DataGridViewCheckBoxColumn pagamentoTracciatoDataGridViewTextBoxColumn;
+		private DataGridViewCheckBoxColumn pagamentoTracciatoDataGridViewCheckBoxColumn;
 		private DataGridViewTextBoxColumn numDocumentoRimborsoDataGridViewTextBoxColumn;
 		private DataGridViewTextBoxColumn dataEmissioneRimborsoDataGridViewTextBoxColumn;
 		private DataGridViewTextBoxColumn Protocollo;

@@ -26,7 +26,7 @@ namespace InvioSpeseSanitarie
         {
             string encryptedPincode = GenericUtils.EncryptBase64(GenericUtils.GetCryptoProvider(_certificate), _pincode);
 
-            ServicePointManager.ServerCertificateValidationCallback = (e, m, aa, ab) => ab == SslPolicyErrors.None;
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             RicevutaPdf730Service ws = new RicevutaPdf730Service();
