@@ -108,11 +108,9 @@ namespace Elvetia.Sylenor.Contract
             string hex = "";
             try
             {
-                string ascii = asciiString;
-                for (int z = 0; z < ascii.Length; z++)
+                for (int z = 0; z < asciiString.Length; z++)
                 {
-                    int temp = (int)ascii[z];
-                    hex += String.Format("{0:x2}", Convert.ToUInt32(temp.ToString()));
+                    hex += String.Format("{0:x2}", (int)asciiString[z]);
                 }
             }
             catch
